@@ -1202,7 +1202,7 @@ public class SaveGam : MonoBehaviour {
 		for (int i=0; i<totalPlayers; i++) {
 			state.playersOrderInfo[i].isHuman = !players[playerOrder[i]].playerBot;
 			
-			if (players[playerOrder[i]].playerColor != PlayerInfo.PlayerColor.PLAYER_NOT_SET){
+			if (players[playerOrder[i]].playerColor != PlayerInfo.PlayerColor.None){
 				state.playersOrderInfo[i].playerPawnColor = players[playerOrder[i]].playerColor;
 			}else{
 				for (int j=0; j<maxColors; j++){

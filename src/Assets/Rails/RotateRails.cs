@@ -427,7 +427,7 @@ public class RotateRails : MonoBehaviour {
 
         float alphaSpeed = lengthTime / 10, scaleSpeed = lengthTime / 10;
 
-        RailTail.Side side = gameState.currentRailTailIsTop ? RailTail.Side.Side0 : RailTail.Side.Side1;
+        RailTail.Side side = gameState.currentRailTailIsTop ? RailTail.Side.top : RailTail.Side.bottom;
 
         int railCost = hex.landCost() + gameState.currentRailTail.buildCost(side);
 
@@ -780,7 +780,7 @@ public class RotateRails : MonoBehaviour {
                             GamePlay.onGui = false;
                             BoardFieldHex gamePlayBoardHex = gameState.board.getBoardFieldHex(currentG, currentT);
                             
-                            RailTail.Side side = gameState.currentRailTailIsTop ? RailTail.Side.Side0 : RailTail.Side.Side1;
+                            RailTail.Side side = gameState.currentRailTailIsTop ? RailTail.Side.top : RailTail.Side.bottom;
 
                             int railCost = -(gamePlayBoardHex.landCost() + gameState.currentRailTail.buildCost(side));
 

@@ -151,7 +151,7 @@ public class FinishTurn : MonoBehaviour
             {
                 PlayerInfo.PlayerColor color = hex.pawnsColors[i];
 
-                if (color != PlayerInfo.PlayerColor.none)
+                if (color != PlayerInfo.PlayerColor.None)
                 {
                     if (color == PlayerInfo.PlayerColor.colorP1)
                     {

@@ -24,7 +24,7 @@ public class MinMaxAlgorythmer {
 	}
 
 	public PathForMoveGoods minmax() {
-		whichRound = 2 * gameState.numberOfPlayers - gameState.unMovedGoogsPlayerLeft;
+		whichRound = (2 * gameState.numberOfPlayers - gameState.unMovedGoogsPlayerLeft) % gameState.numberOfPlayers;
 		maxDepth = 1;
 		locoHeuristic = HeuristicHelper_moveGoods.getHeuristicOfLocomotive (gameState, aiplayer);
 

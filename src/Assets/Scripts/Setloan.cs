@@ -141,7 +141,7 @@ public class Setloan : MonoBehaviour {
 		} 
 
 		
-		if((playerPass) && (gameState.playersOrderInfo[gameState.currentPlayer].actionKeyType != GameState.ActionKeyType.Sidetrack)){
+		if((playerPass) && (gameState.playersOrderInfo[gameState.currentPlayer].actionKeyType != GameState.ActionKeyType.TurnOrder)){
 					GameObject.Find("Place" + lastPlayer).GetComponent<UISprite>().color = new Color(1,1,1,1);
 					GameObject.Find("Place" + lastPlayer + "Img").GetComponent<UISprite>().alpha = 0.5f;
 					string playerPawn = getPawn(gameState.playersOrderInfo[gameState.currentPlayer].playerPawnColor);
@@ -175,7 +175,7 @@ public class Setloan : MonoBehaviour {
 			if(scrollNumTxt == Localization.Get("BidTxt")){
 				return;
 			}
-			if(scrollNumTxt == Localization.Get("PassTxt") && gameState.playersOrderInfo[gameState.currentPlayer].actionKeyType == GameState.ActionKeyType.Sidetrack){
+			if(scrollNumTxt == Localization.Get("PassTxt") && gameState.playersOrderInfo[gameState.currentPlayer].actionKeyType == GameState.ActionKeyType.TurnOrder){
 				currentBid = playerBids[0,1] + 0.5f;
 			}
 			else {
@@ -202,7 +202,7 @@ public class Setloan : MonoBehaviour {
 			GameObject.Find("Place1").GetComponent<UISprite>().color = new Color(1,1,1,1);
 			string playerPawn2 = getPawn(gameState.playersOrderInfo[gameState.currentPlayer].playerPawnColor);
 			GameObject.Find("Place1").GetComponent<UISprite>().spriteName = playerPawn2;
-			if(scrollNumTxt == Localization.Get("PassTxt") && gameState.playersOrderInfo[gameState.currentPlayer].actionKeyType == GameState.ActionKeyType.Sidetrack){
+			if(scrollNumTxt == Localization.Get("PassTxt") && gameState.playersOrderInfo[gameState.currentPlayer].actionKeyType == GameState.ActionKeyType.TurnOrder){
 				gameState.bid(currentPlayer, -1);    
 			}
 			else{
@@ -211,7 +211,7 @@ public class Setloan : MonoBehaviour {
 			GameObject.Find("Place1").transform.Find("moneyTxt").GetComponent<UILabel>().text = gameState.playersOrderInfo[currentPlayer].bidedValue.ToString();
 			
 		}
-		if(gameState.playersOrderInfo[gameState.currentPlayer].actionKeyType == GameState.ActionKeyType.Sidetrack){
+		if(gameState.playersOrderInfo[gameState.currentPlayer].actionKeyType == GameState.ActionKeyType.TurnOrder){
 			PassActionCard.SetActive(true);
 		}
 			else{
@@ -300,7 +300,7 @@ public class Setloan : MonoBehaviour {
 		if(gameState.unBuyCapitalPlayerLeft == 0){
 			StartCoroutine(threadCoroutine());
 			StartCoroutine(gamePlay.animateCanvasCoRoutine(gamePlay.loanCanvas, gamePlay.bidCanvas));
-			if(gameState.playersOrderInfo[gameState.currentPlayer].actionKeyType == GameState.ActionKeyType.Sidetrack){
+			if(gameState.playersOrderInfo[gameState.currentPlayer].actionKeyType == GameState.ActionKeyType.TurnOrder){
 				PassActionCard.SetActive(true);
 			}
 			lastPlayer = gameState.numberOfPlayers;

@@ -1077,7 +1077,7 @@ public class GameState {
 
     private bool isConnectionLast(BoardFieldHex hex, int direction) {
         BoardFieldHex neighbour = hex.neighbours[direction];
-        if (neighbour.landType == BoardFieldHex.LandType.Op) {
+        if (neighbour.landType == BoardFieldHex.LandType.NoAxcess) {
             return true;
         }
         if (neighbour.cityType == BoardFieldHex.CityType.City || neighbour.cityType == BoardFieldHex.CityType.TemporaryCity) {
@@ -1105,7 +1105,7 @@ public class GameState {
             return 2;
         }
         BoardFieldHex neighbour = hex.neighbours[i];
-        if (neighbour.landType == BoardFieldHex.LandType.Op) {
+        if (neighbour.landType == BoardFieldHex.LandType.NoAxcess) {
             return 2;
         }
         if (neighbour.cityType == BoardFieldHex.CityType.City || neighbour.cityType == BoardFieldHex.CityType.TemporaryCity) {
@@ -1279,7 +1279,7 @@ public class GameState {
             return;
         }
         BoardFieldHex hex2 = hex.neighbours[dir];
-        if (hex2.landType == BoardFieldHex.LandType.Op) {
+        if (hex2.landType == BoardFieldHex.LandType.NoAxcess) {
             return;
         }
         if (hex2.cityType == BoardFieldHex.CityType.City) {
@@ -1650,7 +1650,7 @@ public class GameState {
                 return null;
             }
             hex = hex.neighbours[dir];
-            if (hex.landType == BoardFieldHex.LandType.Op) {
+            if (hex.landType == BoardFieldHex.LandType.NoAxcess) {
                 return null;
             }
             if (hex.cityType == BoardFieldHex.CityType.City || hex.cityType == BoardFieldHex.CityType.TemporaryCity || hex.connections[(dir + 3) % 6] == 6) {

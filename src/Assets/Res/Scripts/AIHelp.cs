@@ -43,7 +43,7 @@ public class AIHelp : MonoBehaviour
 
 
         StartCoroutine(wait());
-        if (gameState.gamePhase == GameState.GamePhase.MortgageLoan)
+        if (gameState.gamePhase == GameState.GamePhase.BuyCapital)
         {
             int capitalToBuy = gameState.ai_buyCapital();
             int currentCapital = 0;

@@ -115,7 +115,7 @@ public class ShowMap : MonoBehaviour
         Vector3 cityPos = GameObject.Find("Btns").transform.localPosition;
         cityPos = cityPos + GameObject.Find("Btns/BtnCanvas").transform.localPosition;
         cityPos = cityPos + GameObject.Find("Btns/BtnCanvas/ShowMapContainer/ShowMap").transform.localPosition;
-        if (gs.gamePhase == GameState.GamePhase.Loan && (!scoringScreen.activeInHierarchy))
+        if (gs.gamePhase == GameState.GamePhase.BuyCapital && (!scoringScreen.activeInHierarchy))
         {
             GamePlay.onGui = false;
             StartCoroutine(animate(loanCanvas, cityPos));
@@ -150,7 +150,7 @@ public class ShowMap : MonoBehaviour
         GameState gs = GameStateSingleton.getInstance();
         clickTime = Time.time;
         showHideToggle = false;
-        if (gs.gamePhase == GameState.GamePhase.Loan && (!scoringScreen.activeInHierarchy))
+        if (gs.gamePhase == GameState.GamePhase.BuyCapital && (!scoringScreen.activeInHierarchy))
         {
             GamePlay.onGui = true;
             StartCoroutine(animate(loanCanvas, origninalCanvasPos));

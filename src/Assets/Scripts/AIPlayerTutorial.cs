@@ -1,0 +1,41 @@
+using System;
+
+//the computer players of the tutorial's first two turns: they play as AIPlayer01 but leave TutorialManager's plan to the human
+[Serializable]
+public class AIPlayerTutorial : AIPlayer01 {
+	//the plan: in turn 1 the human links town 2 with towns 0 and 10, in turn 2 village 3 (made a city) with towns 0 and 5
+	private static readonly int[] planTowns = { 0, 2, 3, 5, 10 };
+	private static readonly int[,] planHexes = { { 0, 2 }, { 2, 1 }, { 3, 1 }, { 4, 1 }, { 1, 3 }, { 2, 4 } };
+
+	public AIPlayerTutorial(GameState gameState) : base(gameState) {
+	}
+
+	protected override bool isLeftToHuman(BoardFieldHex hex) {
+		if (Array.IndexOf(planTowns, hex.townID) >= 0) {
+			return true;
+		}
+		for (int i = 0; i < planHexes.GetLength(0); i++) {
+			if (hex.indX == planHexes[i, 0] && hex.indY == planHexes[i, 1]) {
+				return true;
+			}
+		}
+		return false;
+	}
+
+	//opens the bidding at 0 and then passes, as the tutorial's hints expect
+	public override int bid() {
+		return gameState.currentBidMinimumLevel == 0 ? 0 : -1;
+	}
+
+	//never the key the human needs: Engineer in turn 1, Urbanization in turn 2
+	protected override bool isKeyAllowed(GameState.ActionKeyType key) {
+		return !(gameState.currentGameTurn == 1 && key == GameState.ActionKeyType.Engineer
+		         || gameState.currentGameTurn == 2 && key == GameState.ActionKeyType.Urbanization);
+	}
+
+	//moves only goods that the plan does not need, along its own links
+	public override PathForMoveGoods moveGoods() {
+		PathForMoveGoods path = moveGoods_getBestAvaliblePathFromPaths(false, currentPlayerInfo().locomotiveLevel, null);
+		return path.directions.Count == 0 ? null : path;
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class FilterTracks {
+	public static Vector3 scrollCanvasPos;
+}
