@@ -30,4 +30,60 @@ public static class TestGame {
 	public static GameState humans(int count, Board.MapType map = Board.MapType.MAP_000_USA) {
 		return start(map, new AIPlayer.AIPlayerKind?[count]);
 	}
+
+	public static void buyAll(GameState gameState, int shares) {
+		while (gameState.unBuyCapitalPlayerLeft > 0) {
+			gameState.buyCapital(gameState.currentPlayer, shares);
+		}
+		gameState.endPhaseBuyCapital();
+	}
+
+	//everyone passes, so the new order is the old one reversed
+	public static void passAll(GameState gameState) {
+		while (gameState.unpassedPlayerLeft > 0) {
+			gameState.bid(gameState.currentPlayer, -1);
+		}
+		gameState.endPhaseBid();
+	}
+
+	public static void selectKeys(GameState gameState, params GameState.ActionKeyType[] keys) {
+		foreach (GameState.ActionKeyType key in keys) {
+			gameState.selectActionKey(gameState.currentPlayer, key);
+		}
+		gameState.endPhaseSelectActionKey();
+	}
+
+	//three human players on the USA map with 25 money each, in the build phase with the keys taken in order
+	public static GameState toBuild(params GameState.ActionKeyType[] keys) {
+		GameState gameState = humans(keys.Length);
+		buyAll(gameState, 5);
+		passAll(gameState);
+		selectKeys(gameState, keys);
+		return gameState;
+	}
+
+	public static RailTail tile(GameState gameState, int index) {
+		return gameState.railsDictionary.railTiles[index];
+	}
+
+	//lays a tile (0: "21" straight on top, "22" gentle curve below; 2: "23" sharp curve on top; 3: "T11" village) for the current player
+	public static ErrorBuildTrack build(GameState gameState, int x, int y, int tileIndex, bool top, int rotation) {
+		return gameState.buildTrack(gameState.currentPlayer, x, y, tile(gameState, tileIndex), top, rotation);
+	}
+
+	public static bool linked(GameState gameState, int town1, int town2, PlayerInfo.PlayerColor color) {
+		ConnectionsGraphVertex vertex = gameState.board.connectionsGraph.vertexes[town1];
+		for (int i = 0; i < 6; i++) {
+			if (vertex.connections[i] != null && vertex.connections[i].hex.townID == town2 && vertex.connectionsColors[i] == color) {
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public static void setGoods(GameState gameState, int x, int y, params BoardFieldHex.CityColor[] goods) {
+		BoardFieldHex hex = gameState.board.getBoardFieldHex(x, y);
+		hex.goods = new System.Collections.Generic.List<BoardFieldHex.CityColor>(goods);
+		hex.connectionsGraphVertex.initPathsForGoods(hex.goods);
+	}
 }
