@@ -36,7 +36,7 @@ public class AIPlayground {
 		}
 	}
 
-	private void playTurn() {
+	public void playTurn() {
 		GameState gs = gameState;
 		Debug.Log("TURN " + gs.currentGameTurn);
 		while (gs.unBuyCapitalPlayerLeft > 0) {
