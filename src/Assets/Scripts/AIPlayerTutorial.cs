@@ -3,8 +3,9 @@ using System;
 //the computer players of the tutorial's first two turns: they play as AIPlayer01 but leave TutorialManager's plan to the human
 [Serializable]
 public class AIPlayerTutorial : AIPlayer01 {
-	//the plan: in turn 1 the human links town 2 with towns 0 and 10, in turn 2 village 3 (made a city) with towns 0 and 5
-	private static readonly int[] planTowns = { 0, 2, 3, 5, 10 };
+	//the plan: in turn 1 the human links town 2 with towns 0 and 10, in turn 2 village 3 (made a city) with towns 0 and 5;
+	//the checks also count the goods of cities 4 and 6
+	private static readonly int[] planTowns = { 0, 2, 3, 4, 5, 6, 10 };
 	private static readonly int[,] planHexes = { { 0, 2 }, { 2, 1 }, { 3, 1 }, { 4, 1 }, { 1, 3 }, { 2, 4 } };
 
 	public AIPlayerTutorial(GameState gameState) : base(gameState) {

@@ -37,34 +37,38 @@ public class AIPlayground {
 	}
 
 	public void playTurn() {
+		int turn = gameState.currentGameTurn;
+		Debug.Log("TURN " + turn);
+		while (gameState.currentGameTurn == turn && gameState.numberOfPlayers > 0) {
+			playMove();
+		}
+		foreach (PlayerInfo player in gameState.playersOrderInfo) {
+			Debug.Log("  " + player.name + ": money " + player.moneyCount + ", income " + player.incomeLevel + ", points " + player.victoryPoint
+			          + ", locomotive " + player.locomotiveLevel + ", links " + player.numberOfLinks);
+		}
+	}
+
+	//the current player's decision in the current phase, played as the game screen plays it
+	public void playMove() {
 		GameState gs = gameState;
-		Debug.Log("TURN " + gs.currentGameTurn);
-		while (gs.unBuyCapitalPlayerLeft > 0) {
-			int player = gs.currentPlayer;
+		int player = gs.currentPlayer;
+		switch (gs.gamePhase) {
+		case GameState.GamePhase.BuyCapital:
 			int capital = gs.ai_buyCapital();
 			Debug.Log(name(player) + " buys capital " + capital);
 			check(gs.buyCapital(player, capital));
-		}
-		gs.endPhaseBuyCapital();
-
-		while (gs.unpassedPlayerLeft > 0) {
-			int player = gs.currentPlayer;
+			break;
+		case GameState.GamePhase.Bid:
 			int bidValue = gs.ai_bid();
 			Debug.Log(name(player) + (bidValue == -1 ? " passes" : " bids " + bidValue));
 			check(gs.bid(player, bidValue));
-		}
-		gs.endPhaseBid();
-
-		while (gs.unSelectActionTypePlayerLeft > 0) {
-			int player = gs.currentPlayer;
+			break;
+		case GameState.GamePhase.SelectActionTiles:
 			GameState.ActionKeyType key = gs.ai_selectActionKey();
 			Debug.Log(name(player) + " takes " + key);
 			check(gs.selectActionKey(player, key));
-		}
-		gs.endPhaseSelectActionKey();
-
-		while (gs.unbuildPlayerLeft > 0) {
-			int player = gs.currentPlayer;
+			break;
+		case GameState.GamePhase.BuildTrack:
 			BuildPhaseMove move = gs.ai_buildTrack();
 			Debug.Log(name(player) + " builds " + move.connectionToBuild.buildPhaseMoveTracks.Count + " tracks" + (move.specialAction == BuildPhaseMove.SpecialAction.NoSpecialAction ? "" : " with " + move.specialAction));
 			if (!gs.build(player, move)) {
@@ -74,11 +78,8 @@ public class AIPlayground {
 			if (errors.Count > 0) {
 				throw new System.ApplicationException("illegal end of build: " + errors[0].message);
 			}
-		}
-		gs.endPhaseBuild();
-
-		while (gs.unMovedGoogsPlayerLeft > 0) {
-			int player = gs.currentPlayer;
+			break;
+		default:
 			PathForMoveGoods path = gs.ai_moveGoods();
 			if (path.upgradeLocomotive) {
 				Debug.Log(name(player) + " upgrades the locomotive");
@@ -94,20 +95,35 @@ public class AIPlayground {
 				check(gs.moveGoods(player, path));
 				gs.finishMoveSupplies(player);
 				foreach (PlayerAndErnedPoints earned in gs.playerAndErnedPointsListCopy) {
-					bool points = gs.ai_increaseVictoryPoints(earned.ernedPoints, earned.playerNumber);
-					check(gs.upgradeIncomeLevelOrVP(earned, points));
+					check(gs.upgradeIncomeLevelOrVP(earned, gs.ai_increaseVictoryPoints(earned.ernedPoints, earned.playerNumber)));
 				}
 			}
+			break;
 		}
-		gs.endPhaseMoveGoods();
-		for (int i = 0; i < gs.numberOfPlayers; i++) {
-			gs.collectIncomeAndPayExpenses(i);
-		}
-		gs.endPhaseSetUpIncomeAndPayExpense();
+		endPhaseWhenOver();
+	}
 
-		foreach (PlayerInfo player in gs.playersOrderInfo) {
-			Debug.Log("  " + player.name + ": money " + player.moneyCount + ", income " + player.incomeLevel + ", points " + player.victoryPoint
-			          + ", locomotive " + player.locomotiveLevel + ", links " + player.numberOfLinks);
+	//ends the phase once every player has played it, as the game screen does; after the moves, income and expenses
+	public void endPhaseWhenOver() {
+		GameState gs = gameState;
+		if (gs.gamePhase == GameState.GamePhase.BuyCapital && gs.unBuyCapitalPlayerLeft == 0) {
+			gs.endPhaseBuyCapital();
+		}
+		else if (gs.gamePhase == GameState.GamePhase.Bid && gs.unpassedPlayerLeft == 0) {
+			gs.endPhaseBid();
+		}
+		else if (gs.gamePhase == GameState.GamePhase.SelectActionTiles && gs.unSelectActionTypePlayerLeft == 0) {
+			gs.endPhaseSelectActionKey();
+		}
+		else if (gs.gamePhase == GameState.GamePhase.BuildTrack && gs.unbuildPlayerLeft == 0) {
+			gs.endPhaseBuild();
+		}
+		else if (gs.gamePhase == GameState.GamePhase.MoveGoods && gs.unMovedGoogsPlayerLeft == 0) {
+			gs.endPhaseMoveGoods();
+			for (int i = 0; i < gs.numberOfPlayers; i++) {
+				gs.collectIncomeAndPayExpenses(i);
+			}
+			gs.endPhaseSetUpIncomeAndPayExpense();
 		}
 	}
 
