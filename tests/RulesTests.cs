@@ -341,24 +341,12 @@ public class RulesTests {
 		Assert.Equal(2, gs.currentGameTurn);
 	}
 
-	//one turn: everyone buys, bids, takes a key and passes the build and the moves; then the payout
-	private static void quietTurn(GameState gs, params Key[] keys) {
-		TestGame.buyAll(gs, 1);
-		TestGame.passAll(gs);
-		TestGame.selectKeys(gs, keys);
-		while (gs.unbuildPlayerLeft > 0) {
-			gs.finishBuildTrack(gs.currentPlayer);
-		}
-		gs.endPhaseBuild();
-		payout(gs);
-	}
-
 	[Fact]
 	public void gameEndsAfterTheLastTurnWithTheScores() {
 		GameState gs = TestGame.humans(5);
 		gs.playersOrderInfo[3].victoryPoint = 20;
 		while (gs.currentGameTurn <= gs.maxGameTurn) {
-			quietTurn(gs, Key.Engineer, Key.Urbanization, Key.FirstBuild, Key.FirstMove, Key.CityGrowth);
+			TestGame.quietTurn(gs, Key.Engineer, Key.Urbanization, Key.FirstBuild, Key.FirstMove, Key.CityGrowth);
 		}
 		Assert.Equal(8, gs.currentGameTurn);
 		Assert.Equal(5, gs.numberOfPlayers);
@@ -401,11 +389,11 @@ public class RulesTests {
 
 		TestGame.setGoods(gs, 1, 12, Color.colorC4, Color.colorC1);
 		TestGame.setGoods(gs, 5, 9, Color.colorC4);
-		deliver(gs, 5, 9, 0, false, 1);
+		TestGame.deliver(gs, 5, 9, 0, false, 1);
 		Assert.True(gs.upgradeLocomotiveLevel(1).isLegal);
 		gs.finishMoveSupplies(1);
-		deliver(gs, 1, 12, 0, true, 3);
-		payout(gs);
+		TestGame.deliver(gs, 1, 12, 0, true, 3);
+		TestGame.payout(gs);
 
 		Assert.Equal(new[] { 12, 17, 14 }, new[] { a.moneyCount, b.moneyCount, c.moneyCount });
 		Assert.Equal(new[] { -5, -5, -4 }, new[] { a.incomeLevel, b.incomeLevel, c.incomeLevel });
@@ -427,39 +415,13 @@ public class RulesTests {
 
 		gs.finishMoveSupplies(0);
 		TestGame.setGoods(gs, 5, 12, Color.colorC4);
-		deliver(gs, 5, 12, 0, false, 0);
-		payout(gs);
+		TestGame.deliver(gs, 5, 12, 0, false, 0);
+		TestGame.payout(gs);
 
 		Assert.Equal(3, gs.currentGameTurn);
 		Assert.Equal(GameState.GamePhase.BuyCapital, gs.gamePhase);
 		Assert.Equal(-4, a.incomeLevel);
 		Assert.Equal(new[] { 1, 1, 1 }, new[] { a.numberOfLinks, b.numberOfLinks, c.numberOfLinks });
 		Assert.Equal(new[] { 5, 11, 9 }, new[] { a.moneyCount, b.moneyCount, c.moneyCount });
-	}
-
-	//the current player moves good which of the city at (x, y) over its links in the directions given, and takes points or income
-	private static void deliver(GameState gs, int x, int y, int which, bool points, params int[] directions) {
-		int player = gs.currentPlayer;
-		Assert.True(gs.moveGoodes_selectGoodToMove(x, y, which));
-		foreach (int direction in directions) {
-			Assert.True(gs.moveGoodes_addDirectionToCurrentPath(direction));
-		}
-		Assert.True(gs.moveGoods(player, gs.currentPath).isLegal);
-		gs.finishMoveSupplies(player);
-		foreach (PlayerAndErnedPoints earned in gs.playerAndErnedPointsListCopy) {
-			Assert.True(gs.upgradeIncomeLevelOrVP(earned, points).isLegal);
-		}
-	}
-
-	//the rest of the moves pass, then income and expenses
-	private static void payout(GameState gs) {
-		while (gs.unMovedGoogsPlayerLeft > 0) {
-			gs.finishMoveSupplies(gs.currentPlayer);
-		}
-		gs.endPhaseMoveGoods();
-		for (int i = 0; i < gs.numberOfPlayers; i++) {
-			gs.collectIncomeAndPayExpenses(i);
-		}
-		gs.endPhaseSetUpIncomeAndPayExpense();
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -24,6 +25,7 @@ public static class TestGame {
 			player.playerPawnColor = (PlayerInfo.PlayerColor)(i + 1);
 			player.name = "P" + (i + 1);
 		}
+		gameState.saveGameStateToLog();
 		return gameState;
 	}
 
@@ -85,5 +87,43 @@ public static class TestGame {
 		BoardFieldHex hex = gameState.board.getBoardFieldHex(x, y);
 		hex.goods = new System.Collections.Generic.List<BoardFieldHex.CityColor>(goods);
 		hex.connectionsGraphVertex.initPathsForGoods(hex.goods);
+	}
+
+	//the rest of the moves pass, then income and expenses
+	public static void payout(GameState gs) {
+		while (gs.unMovedGoogsPlayerLeft > 0) {
+			gs.finishMoveSupplies(gs.currentPlayer);
+		}
+		gs.endPhaseMoveGoods();
+		for (int i = 0; i < gs.numberOfPlayers; i++) {
+			gs.collectIncomeAndPayExpenses(i);
+		}
+		gs.endPhaseSetUpIncomeAndPayExpense();
+	}
+
+	//one turn: everyone buys, bids, takes a key and passes the build and the moves; then the payout
+	public static void quietTurn(GameState gs, params GameState.ActionKeyType[] keys) {
+		buyAll(gs, 1);
+		passAll(gs);
+		selectKeys(gs, keys);
+		while (gs.unbuildPlayerLeft > 0) {
+			gs.finishBuildTrack(gs.currentPlayer);
+		}
+		gs.endPhaseBuild();
+		payout(gs);
+	}
+
+	//the current player moves good which of the city at (x, y) over its links in the directions given, and takes points or income
+	public static void deliver(GameState gs, int x, int y, int which, bool points, params int[] directions) {
+		int player = gs.currentPlayer;
+		Assert.True(gs.moveGoodes_selectGoodToMove(x, y, which));
+		foreach (int direction in directions) {
+			Assert.True(gs.moveGoodes_addDirectionToCurrentPath(direction));
+		}
+		Assert.True(gs.moveGoods(player, gs.currentPath).isLegal);
+		gs.finishMoveSupplies(player);
+		foreach (PlayerAndErnedPoints earned in gs.playerAndErnedPointsListCopy) {
+			Assert.True(gs.upgradeIncomeLevelOrVP(earned, points).isLegal);
+		}
 	}
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+[System.Serializable]
 public class ConnectionsGraphVertex
 {
 	public BoardFieldHex hex;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+[System.Serializable]
 public class BoardFieldHex {
     // on coordinates X, Y statr in 0 at upper left corner. x grow to the right while y grows to the bottom
     public int indX; //x coordinate
