@@ -365,36 +365,10 @@ public class RulesTests {
 
 	[Fact]
 	public void twoWholeTurnsWithBuildsAndDeliveries() {
-		GameState gs = TestGame.humans(3);
-		PlayerInfo a = gs.playersOrderInfo[0], b = gs.playersOrderInfo[1], c = gs.playersOrderInfo[2];
-		TestGame.buyAll(gs, 5);
-		gs.bid(0, 1);
-		gs.bid(1, -1);
-		gs.bid(2, 2);
-		gs.bid(0, -1);
-		gs.endPhaseBid();
-		Assert.Equal(new[] { c, a, b }, gs.playersOrderInfo);
-		TestGame.selectKeys(gs, Key.Engineer, Key.Locomotive, Key.FirstBuild);
-
-		TestGame.build(gs, 2, 12, 0, true, 0);
-		gs.finishBuildTrack(gs.currentPlayer);
-		TestGame.build(gs, 4, 11, 0, true, 1);
-		TestGame.build(gs, 4, 10, 0, true, 1);
-		gs.finishBuildTrack(gs.currentPlayer);
-		TestGame.build(gs, 4, 12, 0, true, 0);
-		TestGame.build(gs, 5, 12, 3, true, 3);
-		gs.finishBuildTrack(gs.currentPlayer);
-		gs.endPhaseBuild();
+		GameState gs = TestGame.firstTurnWithLinks();
+		PlayerInfo c = gs.playersOrderInfo[0], a = gs.playersOrderInfo[1], b = gs.playersOrderInfo[2];
+		Assert.Equal(new[] { "P3", "P1", "P2" }, new[] { c.name, a.name, b.name });
 		Assert.True(TestGame.linked(gs, 2, 6, b.color) && TestGame.linked(gs, 6, 8, c.color) && TestGame.linked(gs, 6, 9, a.color));
-
-		TestGame.setGoods(gs, 1, 12, Color.colorC4, Color.colorC1);
-		TestGame.setGoods(gs, 5, 9, Color.colorC4);
-		TestGame.deliver(gs, 5, 9, 0, false, 1);
-		Assert.True(gs.upgradeLocomotiveLevel(1).isLegal);
-		gs.finishMoveSupplies(1);
-		TestGame.deliver(gs, 1, 12, 0, true, 3);
-		TestGame.payout(gs);
-
 		Assert.Equal(new[] { 12, 17, 14 }, new[] { a.moneyCount, b.moneyCount, c.moneyCount });
 		Assert.Equal(new[] { -5, -5, -4 }, new[] { a.incomeLevel, b.incomeLevel, c.incomeLevel });
 		Assert.Equal(1, b.victoryPoint);

@@ -7,34 +7,9 @@ using Color = BoardFieldHex.CityColor;
 
 //the autosave log, the binary save and the game log file, in the temporary persistentDataPath
 public class SaveTests {
-	//turn 1 with links and deliveries, then turn 2 up to the first builder's end of build (USA map, three human players)
+	//turn 1 with links and deliveries, then turn 2 up to the second builder's end of build
 	private static GameState playIntoTurn2() {
-		GameState gs = TestGame.humans(3);
-		TestGame.setGoods(gs, 1, 12, Color.colorC4, Color.colorC1);
-		TestGame.setGoods(gs, 5, 9, Color.colorC4);
-		gs.saveGameStateToLog();
-		TestGame.buyAll(gs, 5);
-		gs.bid(0, 1);
-		gs.bid(1, -1);
-		gs.bid(2, 2);
-		gs.bid(0, -1);
-		gs.endPhaseBid();
-		TestGame.selectKeys(gs, Key.Engineer, Key.Locomotive, Key.FirstBuild);
-		TestGame.build(gs, 2, 12, 0, true, 0);
-		gs.finishBuildTrack(gs.currentPlayer);
-		TestGame.build(gs, 4, 11, 0, true, 1);
-		TestGame.build(gs, 4, 10, 0, true, 1);
-		gs.finishBuildTrack(gs.currentPlayer);
-		TestGame.build(gs, 4, 12, 0, true, 0);
-		TestGame.build(gs, 5, 12, 3, true, 3);
-		gs.finishBuildTrack(gs.currentPlayer);
-		gs.endPhaseBuild();
-		TestGame.deliver(gs, 5, 9, 0, false, 1);
-		gs.upgradeLocomotiveLevel(1);
-		gs.finishMoveSupplies(1);
-		TestGame.deliver(gs, 1, 12, 0, true, 3);
-		TestGame.payout(gs);
-
+		GameState gs = TestGame.firstTurnWithLinks();
 		TestGame.buyAll(gs, 0);
 		TestGame.passAll(gs);
 		TestGame.selectKeys(gs, Key.CityGrowth, Key.Urbanization, Key.Engineer);
@@ -77,10 +52,14 @@ public class SaveTests {
 		Assert.True(GameStateSingleton.isAnyGameToContinue());
 		GameState continued = GameStateSingleton.loadAutoSavedGameContinue();
 
-		Assert.NotSame(played, continued);
-		Assert.Equal(snapshot(played), snapshot(continued));
-		Assert.True(TestGame.build(continued, 6, 9, 0, true, 0).isLegal);
-		Assert.Empty(continued.finishBuildTrack(continued.currentPlayer));
+		standsWhereSavedAndPlaysOn(played, continued);
+	}
+
+	private static void standsWhereSavedAndPlaysOn(GameState played, GameState read) {
+		Assert.NotSame(played, read);
+		Assert.Equal(snapshot(played), snapshot(read));
+		Assert.True(TestGame.build(read, 6, 9, 0, true, 0).isLegal);
+		Assert.Empty(read.finishBuildTrack(read.currentPlayer));
 	}
 
 	[Fact]
@@ -98,12 +77,8 @@ public class SaveTests {
 		GameStateSingleton.saveGame();
 		GameStateSingleton.reset();
 		GameStateSingleton.loadGame();
-		GameState loaded = GameStateSingleton.getInstance();
 
-		Assert.NotSame(played, loaded);
-		Assert.Equal(snapshot(played), snapshot(loaded));
-		Assert.True(TestGame.build(loaded, 6, 9, 0, true, 0).isLegal);
-		Assert.Empty(loaded.finishBuildTrack(loaded.currentPlayer));
+		standsWhereSavedAndPlaysOn(played, GameStateSingleton.getInstance());
 	}
 
 	[Fact]

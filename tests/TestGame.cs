@@ -126,4 +126,35 @@ public static class TestGame {
 			Assert.True(gs.upgradeIncomeLevelOrVP(earned, points).isLegal);
 		}
 	}
+
+	//turn 1 of three human players on the USA map: P2 links towns 2 and 6, P3 towns 6 and 8, P1 town 6 and village 9;
+	//P3 and P2 deliver a grey good to town 6, P1 upgrades his locomotive
+	public static GameState firstTurnWithLinks() {
+		GameState gs = humans(3);
+		setGoods(gs, 1, 12, BoardFieldHex.CityColor.colorC4, BoardFieldHex.CityColor.colorC1);
+		setGoods(gs, 5, 9, BoardFieldHex.CityColor.colorC4);
+		gs.saveGameStateToLog();
+		buyAll(gs, 5);
+		gs.bid(0, 1);
+		gs.bid(1, -1);
+		gs.bid(2, 2);
+		gs.bid(0, -1);
+		gs.endPhaseBid();
+		selectKeys(gs, GameState.ActionKeyType.Engineer, GameState.ActionKeyType.Locomotive, GameState.ActionKeyType.FirstBuild);
+		build(gs, 2, 12, 0, true, 0);
+		gs.finishBuildTrack(gs.currentPlayer);
+		build(gs, 4, 11, 0, true, 1);
+		build(gs, 4, 10, 0, true, 1);
+		gs.finishBuildTrack(gs.currentPlayer);
+		build(gs, 4, 12, 0, true, 0);
+		build(gs, 5, 12, 3, true, 3);
+		gs.finishBuildTrack(gs.currentPlayer);
+		gs.endPhaseBuild();
+		deliver(gs, 5, 9, 0, false, 1);
+		Assert.True(gs.upgradeLocomotiveLevel(1).isLegal);
+		gs.finishMoveSupplies(1);
+		deliver(gs, 1, 12, 0, true, 3);
+		payout(gs);
+		return gs;
+	}
 }
