@@ -98,7 +98,7 @@ public class AIPlayer01 : AIPlayer {
 			specialAction = BuildPhaseMove.SpecialAction.CityGrowth;
 		}
 		else if (player.actionKeyType == GameState.ActionKeyType.Urbanization) {
-			special = chooseUrbanization(player);
+			special = chooseUrbanization();
 			specialAction = BuildPhaseMove.SpecialAction.Urbanization;
 		}
 		int urbanizedTown = special != null && specialAction == BuildPhaseMove.SpecialAction.Urbanization ? special.extraInfoTownId : -1;
@@ -172,7 +172,7 @@ public class AIPlayer01 : AIPlayer {
 	}
 
 	//the village nearest to a city, as a city of the first colour still left
-	private ConnectionToBuild chooseUrbanization(PlayerInfo player) {
+	private ConnectionToBuild chooseUrbanization() {
 		int color = Array.FindIndex(gameState.board.citiesToBuild, count => count > 0);
 		if (color < 0) {
 			return null;
