@@ -124,7 +124,6 @@ public class AIPlayer01 : AIPlayer {
 				bestCost = cost;
 			}
 		}
-		netValue.refresh();
 
 		if (best == null) {
 			if (special == null) {
@@ -241,7 +240,6 @@ public class AIPlayer01 : AIPlayer {
 	private List<RailToBuildInfo> aStar(BoardFieldHex start, BoardFieldHex goal, bool goalIsCity, int tracksLeft) {
 		int tileCount = gameState.railsDictionary.railTiles.Length;
 		AStarNode startNode = new AStarNode(start, tileCount);
-		startNode.cameFromDirection = -1;
 		List<AStarNode> open = new List<AStarNode> { startNode };
 		HashSet<BoardFieldHex> closed = new HashSet<BoardFieldHex>();
 		while (open.Count > 0) {
@@ -268,7 +266,6 @@ public class AIPlayer01 : AIPlayer {
 				if (node != startNode && !addTile(child, node.hex, new int[] { node.cameFromDirection, d }, false)) {
 					continue;
 				}
-				child.cameFromNode = node;
 				child.cameFromDirection = (d + 3) % 6;
 				if (next == goal) {
 					if (!goalIsCity && !addTile(child, goal, new int[] { child.cameFromDirection }, true)) {
