@@ -191,6 +191,18 @@ public class RulesTests {
 		Assert.Equal("addGoods-alreadyAddedGoodsToThisCityTXT", gs.addGoods(1, 1, 12, 0).message);
 	}
 
+	//P1 leaves a track from town 6 toward village 9, P2 urbanizes the village and completes P1's link
+	[Fact]
+	public void linkCompletedByUrbanizationCountsForItsOwner() {
+		GameState gs = TestGame.toBuild(Key.Engineer, Key.Urbanization, Key.CityGrowth);
+		TestGame.build(gs, 4, 12, 0, true, 0);
+		gs.finishBuildTrack(0);
+		Assert.True(gs.buildCity(1, 5, 12, Color.colorC2, 0).isLegal);
+		Assert.True(TestGame.linked(gs, 6, 9, gs.playersOrderInfo[0].color));
+		Assert.Equal(1, gs.playersOrderInfo[0].numberOfLinks);
+		Assert.Equal(0, gs.playersOrderInfo[1].numberOfLinks);
+	}
+
 	[Fact]
 	public void temporaryCityIsRevertedWithTheBuildPhase() {
 		GameState gs = TestGame.toBuild(Key.Urbanization, Key.CityGrowth, Key.Engineer);

@@ -1169,7 +1169,7 @@ public class GameState {
         hexD2.hex.isActive = true;
 
         if (hexD1.hex.connectionsToCity[hexD1.direction] == null) {
-            playersOrderInfo[currentPlayer].numberOfLinks++;
+            Array.Find(playersOrderInfo, p => p.color == playerColor).numberOfLinks++;
 
             aimanager.connectTwoHexes(hexD1, hexD2, playerColor); //warning this move must be above removePawns and addToHex2ToUpdate
 
