@@ -92,6 +92,7 @@ public class SaveTests {
 		gs.endPhaseBuild();
 		TestGame.deliver(gs, 1, 12, 0, false, 3);
 		Assert.Equal(Path.Combine(Path.GetTempPath(), "rails-tests-" + System.Environment.ProcessId) + "/" + gs.logFileName, gs.fullPath);
-		Assert.Contains("player-3 moveGoodsPath:  start: (1,12) goodIndex= 0 moveGoodsPath: 3", File.ReadAllText(gs.fullPath));
+		Assert.Contains("PHASE: BUILD\nplayer-3 buildTrack: (2,12)  railTail: (21/22)  top = True rotation= 0\nPHASE: MOVE GOODS\n"
+			+ "player-3 moveGoodsPath:  start: (1,12) goodIndex= 0 moveGoodsPath: 3\n", File.ReadAllText(gs.fullPath));
 	}
 }

@@ -76,6 +76,10 @@ public class LogFilesManager {
 
 	public static void writeToLogFile(string text, GameState gameState)
 	{
+		if(!gameState.saveToLog)
+			return;
+
+		File.AppendAllText(gameState.fullPath, text + Environment.NewLine);
 	}
 
 	private static string goodsToString(List<BoardFieldHex.CityColor> goods)
@@ -138,9 +142,8 @@ public class LogFilesManager {
 			{
 				File.AppendAllText(gameState.fullPath, path.directions[i].ToString());
 			}
-			
-			File.AppendAllText(gameState.fullPath, Environment.NewLine);
 		}
+		File.AppendAllText(gameState.fullPath, Environment.NewLine);
 	}
 
 	public static void writeMoveMoveGoodsToLogFile(InfoMove.MooveType mooveType,int x,int y,GameState gameState,List<int> directions, int goodIndex)
