@@ -717,7 +717,8 @@ namespace UnityEngine {
     }
 
     public class AssetBundle : Object {
-        public Object LoadAsset(string name) => null;
+        //the map art is not downloaded: a blank texture of that name
+        public Object LoadAsset(string name) => new Texture2D { name = name };
 
         public void Unload(bool unloadAllLoadedObjects) {
         }

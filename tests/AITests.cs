@@ -9,12 +9,13 @@ public class AITests {
 	public void seededAIGamePlaysToTheEnd() {
 		AIPlayground playground = new AIPlayground();
 		playground.seed = 17;
-		playground.numberOfPlayers = 4;
+		playground.numberOfPlayers = 5;
 		string log = captureLog(playground.play);
 
 		Assert.Contains("seed 17", log);
 		Assert.True(playground.gameState.currentGameTurn > playground.gameState.maxGameTurn);
 		Assert.Contains("FINAL SCORES", log);
+		Assert.Contains(playground.gameState.bankruptPlayers[0].name + ": -20, bankrupt", log);
 	}
 
 	//every player of one kind, on a seeded board, played turn by turn as the start plays them

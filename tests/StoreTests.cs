@@ -88,6 +88,12 @@ public class StoreTests {
 		Assert.True(saveGam.selectPlayer.activeInHierarchy);
 		Assert.Equal("RUHR", mapName.text);
 		Assert.Equal(3, saveGam.players.Count);
+
+		ChoosePlayerType.playersTemp = new AI_Info[6];
+		ChoosePlayerType toggle = GameObject.Find("PlayerListItem1/PlayerType/PlayerImg/PlayerToggle").GetComponent<ChoosePlayerType>();
+		toggle.brownStar = playerList.brownStar;
+		toggle.OnClick();
+		Assert.Equal(AIPlayer.AIPlayerKind.Easy1, saveGam.players[0].type);
 	}
 
 	//the player setup's list item, as the scene's prefab holds it
@@ -107,7 +113,7 @@ public class StoreTests {
 		add<ChoosePlayerType>("PlayerListItemPrefab/PlayerType/PlayerImg/PlayerToggle");
 		make("PlayerListItemPrefab/PlayerType/PlayerImg/EndPos");
 		for (int i = 0; i < 3; i++) {
-			make("PlayerListItemPrefab/AIChar/StarLayout/StarGrid" + i);
+			add<UIGrid>("PlayerListItemPrefab/AIChar/StarLayout/StarGrid" + i);
 		}
 		return item;
 	}

@@ -34,6 +34,9 @@ public class AIPlayground {
 		foreach (PlayerInfo player in gameState.playersOrderInfo) {
 			Debug.Log(player.name + ": " + player.calculateModyfiedVictoryPoint());
 		}
+		foreach (PlayerInfo player in gameState.bankruptPlayers) {
+			Debug.Log(player.name + ": " + player.calculateModyfiedVictoryPoint() + ", bankrupt");
+		}
 	}
 
 	public void playTurn() {

@@ -6,8 +6,9 @@ public class ExitMenu : MonoBehaviour {
 	private float clickDelta = 1f;
 	private bool showHideToggle = false;
 
+	//lets the toggle that follows through the double-click guard
 	public void setClickTime() {
-		clickTime = Time.time;
+		clickTime = Time.time - clickDelta;
 	}
 
 	public void toggleOptionMenu() {

@@ -83,6 +83,7 @@ using System.Collections.Generic;
 					ai.name = ai.name + " "+Localization.Get(SelectPlayerListItems.nutralNames[pos]);
 				}
 				players[pos].botName = ai.name;
+				players[pos].type = ai.aiPlayerKind;
 				GameObject.Find("PlayerListItem"+(pos+1)+"/PlayerName/PlayerNameTxt").GetComponent<UILabel>().text = ai.name;
 				int star0 = players[pos].star0 = ai.aifeatures[0].val;
 				int star1 = players[pos].star1 = ai.aifeatures[1].val;
