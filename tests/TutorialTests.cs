@@ -21,11 +21,26 @@ public class TutorialTests {
 		return System.Array.IndexOf(gs.playersOrderInfo, human);
 	}
 
-	//the AI players play until it is the human's turn in the given phase
-	private void untilHuman(GameState.GamePhase phase) {
+	//the AI players play until it is the human's turn in the given phase; he is second in the order, and the hint for his step comes
+	private void untilHuman(GameState.GamePhase phase, string hint) {
 		while (gs.gamePhase != phase || !gs.playersOrderInfo[gs.currentPlayer].isHuman) {
 			ai.playMove();
 		}
+		Assert.Equal(1, humanIndex());
+		if (hint != null) {
+			Assert.Contains(hint, TutorialManager.getMessage_BeginTurn(gs));
+		}
+	}
+
+	//the human raises by the minimum while the AI outbids him, until he has to pass at 6
+	private void humanBidsUntilHeHasToPass(string hint) {
+		untilHuman(GameState.GamePhase.Bid, hint);
+		while (gs.currentBidMinimumLevel < 6) {
+			legal(gs.bid(gs.currentPlayer, gs.currentBidMinimumLevel));
+			untilHuman(GameState.GamePhase.Bid, hint);
+		}
+		refused("tutorial_bid_you_should_pass", gs.bid(gs.currentPlayer, gs.currentBidMinimumLevel));
+		legal(gs.bid(gs.currentPlayer, -1));
 	}
 
 	private void legal(ErrorBuildTrack error) {
@@ -57,88 +72,81 @@ public class TutorialTests {
 
 	private void playTurn1() {
 		Assert.True(gs.playersOrderInfo[0].aiPlayerKind == AIPlayer.AIPlayerKind.Tutorial && gs.playersOrderInfo[2].aiPlayerKind == AIPlayer.AIPlayerKind.Tutorial);
-		untilHuman(GameState.GamePhase.BuyCapital);
+		untilHuman(GameState.GamePhase.BuyCapital, "Tutorial_T1_P1_U2_M1");
 		refused("tutorial_buy_not_enough_money", gs.buyCapital(1, 3));
 		refused("tutorial_buy_too_much_money", gs.buyCapital(1, 5));
 		legal(gs.buyCapital(1, 4));
 
-		untilHuman(GameState.GamePhase.Bid);
+		untilHuman(GameState.GamePhase.Bid, "Tutorial_T1_P2_U2_M1");
 		Assert.Equal(1, gs.currentBidMinimumLevel);
-		Assert.Contains("Tutorial_T1_P2_U2_M1", TutorialManager.getMessage_BeginTurn(gs));
 		refused("tutorial_bid_do_not_pass", gs.bid(gs.currentPlayer, -1));
 		refused("tutorial_bid_do_not_increase_level_so_much", gs.bid(gs.currentPlayer, 3));
 		legal(gs.bid(gs.currentPlayer, 1));
+		humanBidsUntilHeHasToPass(null);
 
-		untilHuman(GameState.GamePhase.SelectActionTiles);
+		untilHuman(GameState.GamePhase.SelectActionTiles, "Tutorial_T1_P3_U2_M1");
 		Assert.True(gs.isActionAvalible[(int)Key.Engineer]);
-		refused("tutorial_selectAvtion_try_to_select_engineer", gs.selectActionKey(gs.currentPlayer, Key.Locomotive));
+		refused("tutorial_selectAvtion_try_to_select_engineer", gs.selectActionKey(gs.currentPlayer, Key.FirstMove));
 		legal(gs.selectActionKey(gs.currentPlayer, Key.Engineer));
 
-		untilHuman(GameState.GamePhase.BuildTrack);
+		untilHuman(GameState.GamePhase.BuildTrack, "Tutorial_T1_P4_U2_M4");
 		int player = gs.currentPlayer;
 		Assert.Equal(4, gs.tracksLeftToBuildForPlayer());
 		Assert.True(TestGame.build(gs, 0, 2, 0, false, 1).isLegal);
-		refused("tutorial_build_Turn1", TutorialManager.finishBuildTrackTutorialCheck(gs));
-		Assert.Single(gs.finishBuildTrack(player));
+		refused("tutorial_build_Turn1", Assert.Single(gs.finishBuildTrack(player)));
 		Assert.True(TestGame.build(gs, 2, 1, 0, false, 1).isLegal);
 		Assert.True(TestGame.build(gs, 3, 1, 0, true, 0).isLegal);
 		Assert.True(TestGame.build(gs, 4, 1, 0, false, 4).isLegal);
 		Assert.Empty(gs.finishBuildTrack(player));
 		ai.endPhaseWhenOver();
 
-		untilHuman(GameState.GamePhase.MoveGoods);
+		untilHuman(GameState.GamePhase.MoveGoods, "Tutorial_T1_P5_U2_M1");
 		Assert.Equal(new List<Color> { Color.colorC1, Color.colorC4 }, gs.board.getBoardFieldHex(4, 0).goods);
 		PathForMoveGoods longer = new PathForMoveGoods(3, gs.board.connectionsGraph.vertexes[10]);
 		longer.addVertexAndDir(gs.board.connectionsGraph.vertexes[2], 1);
 		longer.addVertexAndDir(gs.board.connectionsGraph.vertexes[0], 0);
 		refused("tutorial_move_yellow_from_10", TutorialManager.moveGoodsTutorialCheck(longer, gs));
 		humanDelivers(4, 0, 1);
-		untilHuman(GameState.GamePhase.MoveGoods);
+		untilHuman(GameState.GamePhase.MoveGoods, "Tutorial_T1_P5_U5_M1");
 		refused("tutorial move you should upgrade loco", gs.finishMoveSupplies(humanIndex()));
 		humanUpgradesLocomotive();
-		untilHuman(GameState.GamePhase.BuyCapital);
 	}
 
 	[Fact]
 	public void tutorialPlaysThroughItsTwoTurns() {
 		playTurn1();
+		untilHuman(GameState.GamePhase.BuyCapital, "Tutorial_T2_P1_U2_M1");
 		Assert.Equal(2, gs.currentGameTurn);
 		Assert.Equal(2, human.locomotiveLevel);
 		Assert.Equal(new List<Color> { Color.colorC4 }, gs.board.getBoardFieldHex(4, 0).goods);
 
 		legal(gs.buyCapital(humanIndex(), 4));
-		untilHuman(GameState.GamePhase.Bid);
-		if (gs.currentBidMinimumLevel == 0) {
-			refused("tutorial_bid_you_should_pass", gs.bid(gs.currentPlayer, 0));
-			legal(gs.bid(gs.currentPlayer, -1));
-		}
-		else {
-			legal(gs.bid(gs.currentPlayer, gs.currentBidMinimumLevel));
-		}
+		untilHuman(GameState.GamePhase.Bid, "Tutorial_T2_P2_U2_M1");
+		legal(gs.bid(gs.currentPlayer, 1));
+		humanBidsUntilHeHasToPass("Tutorial_T2_P2_U5_M1");
 
-		untilHuman(GameState.GamePhase.SelectActionTiles);
+		untilHuman(GameState.GamePhase.SelectActionTiles, null);
 		Key other = (Key)System.Array.FindIndex(gs.isActionAvalible, avalible => avalible);
 		refused("tutorial_selectAvtion_try_to_select_Urbanization", gs.selectActionKey(gs.currentPlayer, other));
 		legal(gs.selectActionKey(gs.currentPlayer, Key.Urbanization));
 
-		untilHuman(GameState.GamePhase.BuildTrack);
+		untilHuman(GameState.GamePhase.BuildTrack, null);
 		int player = gs.currentPlayer;
 		Assert.True(gs.buildCity(player, 1, 4, Color.colorC4, 0).isLegal);
 		Assert.True(TestGame.build(gs, 1, 3, 0, false, 0).isLegal);
-		refused("tutorial_build_Turn2", TutorialManager.finishBuildTrackTutorialCheck(gs));
-		Assert.Single(gs.finishBuildTrack(player));
+		refused("tutorial_build_Turn2", Assert.Single(gs.finishBuildTrack(player)));
 		Assert.True(TestGame.build(gs, 2, 4, 0, true, 0).isLegal);
 		Assert.Empty(gs.finishBuildTrack(player));
 		ai.endPhaseWhenOver();
 
-		untilHuman(GameState.GamePhase.MoveGoods);
+		untilHuman(GameState.GamePhase.MoveGoods, null);
 		humanUpgradesLocomotive();
-		untilHuman(GameState.GamePhase.MoveGoods);
+		untilHuman(GameState.GamePhase.MoveGoods, "Tutorial_T2_P5_U5_M1");
 		humanDelivers(4, 0, 1, 0, 3);
 		Assert.Equal(-4 - 4 + 1 + 3, human.incomeLevel);
 		Assert.True(gs.isTutorial);
 
-		untilHuman(GameState.GamePhase.BuyCapital);
+		untilHuman(GameState.GamePhase.BuyCapital, null);
 		Assert.Equal(3, gs.currentGameTurn);
 		Assert.True(gs.buyCapital(humanIndex(), 1).isLegal);
 		Assert.False(gs.isTutorial);

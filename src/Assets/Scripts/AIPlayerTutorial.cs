@@ -23,15 +23,22 @@ public class AIPlayerTutorial : AIPlayer01 {
 		return false;
 	}
 
-	//opens the bidding at 0 and then passes, as the tutorial's hints expect
+	//in the guided turns the first in turn order opens at 0 and raises by the minimum until the human has to pass (at 6),
+	//the other passes: the human ends the bid second, as the tutorial's hints expect
 	public override int bid() {
-		return gameState.currentBidMinimumLevel == 0 ? 0 : -1;
+		int bidValue = gameState.currentBidMinimumLevel;
+		if (gameState.currentGameTurn > 2) {
+			return base.bid();
+		}
+		return gameState.currentPlayer == 0 && bidValue <= 6 && bidValue <= currentPlayerInfo().moneyCount ? bidValue : -1;
 	}
 
-	//never the key the human needs: Engineer in turn 1, Urbanization in turn 2
+	//never the key the human needs (Engineer in turn 1, Urbanization in turn 2), nor FirstBuild or FirstMove in the guided turns,
+	//so the human builds and moves second
 	protected override bool isKeyAllowed(GameState.ActionKeyType key) {
 		return !(gameState.currentGameTurn == 1 && key == GameState.ActionKeyType.Engineer
-		         || gameState.currentGameTurn == 2 && key == GameState.ActionKeyType.Urbanization);
+		         || gameState.currentGameTurn == 2 && key == GameState.ActionKeyType.Urbanization
+		         || gameState.currentGameTurn <= 2 && (key == GameState.ActionKeyType.FirstBuild || key == GameState.ActionKeyType.FirstMove));
 	}
 
 	//moves only goods that the plan does not need, along its own links

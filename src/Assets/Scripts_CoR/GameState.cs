@@ -621,7 +621,7 @@ public class GameState {
         }
         ErrorBuildTrack tutorialError = TutorialManager.finishBuildTrackTutorialCheck(this);
         if (!tutorialError.isLegal) {
-            list.Add(new ErrorBuildTrack(false, ErrorBuildTrack.ErrorBuildTrackType.NeedToContinueUnOwndRedirection, SteamLocalizationManager.get("NeedToContinueUnOwndRedirectionTXT")));
+            list.Add(tutorialError);
             return list;
         }
 
