@@ -61,6 +61,14 @@ public class BoardTests {
 		return result;
 	}
 
+	[Fact]
+	public void fieldMadeWithItsLandTypeHasNoTracksYet() {
+		BoardFieldHex hex = new BoardFieldHex(2, 3, BoardFieldHex.LandType.Mountain, BoardFieldHex.CityType.Village, 0, BoardFieldHex.CityColor.None, false);
+		Assert.Equal(0, hex.numberOfConnections());
+		Assert.Equal(3, hex.landCost());
+		Assert.False(hex.isActive);
+	}
+
 	[Theory]
 	[InlineData(3, 10)]
 	[InlineData(4, 8)]

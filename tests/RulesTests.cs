@@ -89,9 +89,11 @@ public class RulesTests {
 
 		Assert.True(gs.selectActionKey(0, Key.Engineer).isLegal);
 		Assert.False(gs.getAvalibleActionKeys()[(int)Key.Engineer]);
+		gs.playersOrderInfo[1].locomotiveLevel = 6;
+		Assert.False(gs.getAvalibleActionKeys()[(int)Key.Locomotive]);
+		gs.playersOrderInfo[1].locomotiveLevel = 1;
 		gs.selectActionKey(1, Key.Locomotive);
 		Assert.Equal(2, gs.playersOrderInfo[1].locomotiveLevel);
-		gs.playersOrderInfo[2].locomotiveLevel = 6;
 		Assert.False(gs.getAvalibleActionKeys()[(int)Key.Locomotive]);
 		gs.selectActionKey(2, Key.FirstBuild);
 		gs.endPhaseSelectActionKey();
@@ -206,11 +208,13 @@ public class RulesTests {
 	[Fact]
 	public void temporaryCityIsRevertedWithTheBuildPhase() {
 		GameState gs = TestGame.toBuild(Key.Urbanization, Key.CityGrowth, Key.Engineer);
+		int[] cities = (int[])gs.board.citiesToBuild.Clone();
 		Assert.True(gs.buildCity(0, 5, 12, Color.colorC2).isLegal);
 		Assert.Equal(BoardFieldHex.CityType.TemporaryCity, gs.board.getBoardFieldHex(5, 12).cityType);
 		Assert.Equal("buildCity-alreadybuildCityTXT", gs.buildCity(0, 5, 12, Color.colorC1).message);
 		gs.revertBuildPhase();
 		Assert.Equal(BoardFieldHex.CityType.Village, gs.board.getBoardFieldHex(5, 12).cityType);
+		Assert.Equal(cities, gs.board.citiesToBuild);
 	}
 
 	//player 0 links towns 2 and 6, player 1 towns 6 and 8; then the move phase starts with player 0

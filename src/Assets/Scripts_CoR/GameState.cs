@@ -513,7 +513,7 @@ public class GameState {
                     results[i] = false;
                 }
                 else {
-                    results[i] = true;
+                    results[i] = isActionAvalible[i];
                 }
             }
             else {
@@ -563,6 +563,9 @@ public class GameState {
     }
 
     public void revertBuildPhase() {
+        if (temporaryCityColor != BoardFieldHex.CityColor.None) {
+            board.citiesToBuild[(int)temporaryCityColor]++;
+        }
         temporaryCityColor = BoardFieldHex.CityColor.None;
         for(int i=0; i<aimanager.connectionsGraph.vertexes.Length; i++) {
             if(aimanager.connectionsGraph.vertexes[i].hex.cityType == BoardFieldHex.CityType.TemporaryCity) {

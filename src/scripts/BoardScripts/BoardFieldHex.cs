@@ -70,7 +70,7 @@ public class BoardFieldHex {
     //cityType - city type (empty, village or city)
     //initGoogsCount - initial number of goods on a field (non-entropy valuable ceramics, important for exporting - calculating profit)
     //cityColor - color of a city (for drawing purpose)
-    public BoardFieldHex(int x, int y, LandType landType, CityType cityType, int initGoodsCount, CityColor cityColor) {
+    public BoardFieldHex(int x, int y, LandType landType, CityType cityType, int initGoodsCount, CityColor cityColor) : this(x, y) {
         indX = x;
         indY = y;
         initElements(landType, cityType, initGoodsCount, cityColor);
@@ -83,7 +83,7 @@ public class BoardFieldHex {
     ////initGoogsCount - initial number of goods on a field (non-entropy valuable ceramics, important for exporting - calculating profit)
     ////cityColor - color of a city (for drawing purpose)
     ////isActive - field is active
-    public BoardFieldHex(int x, int y, LandType landType, CityType cityType, int initGoodsCount, CityColor cityColor, bool isActive) {
+    public BoardFieldHex(int x, int y, LandType landType, CityType cityType, int initGoodsCount, CityColor cityColor, bool isActive) : this(x, y) {
         indX = x;
         indY = y;
         initElements(landType, cityType, initGoodsCount, cityColor);
@@ -137,6 +137,7 @@ public class BoardFieldHex {
     //adds city or village to a field, name - name of a city, type - city type (city or village),
     public void addCityOrVillage(string name, CityType cityType)
     {
+        cityName = name;
         if (cityType == CityType.City || cityType == CityType.Village) {
             this.cityType = cityType;
         }
