@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Xunit;
 using Key = GameState.ActionKeyType;
 using Kind = AIPlayer.AIPlayerKind;
@@ -72,6 +74,31 @@ public class AITests {
 			Assert.True(bid <= gs.playersOrderInfo[player].moneyCount);
 			Assert.True(gs.bid(player, bid).isLegal);
 		}
+	}
+
+	//a city's goods reach the last town over own links by nine ways: city-B0..B2-M-N0..N2-P-Q
+	[Fact]
+	public void ownLinksReachATownByManyWays() {
+		GameState gs = TestGame.humans(3);
+		ConnectionsGraph graph = gs.board.connectionsGraph;
+		BoardFieldHex city = Array.Find(graph.vertexes, v => v.hex.cityType == BoardFieldHex.CityType.City).hex;
+		BoardFieldHex[] towns = Array.FindAll(graph.vertexes, v => v.hex.cityColor != city.cityColor).Select(v => v.hex).ToArray();
+		PlayerInfo.PlayerColor color = gs.playersOrderInfo[0].color;
+		Action<BoardFieldHex, int, BoardFieldHex, int> link = (hex1, d1, hex2, d2) =>
+			graph.connectTwoHexes(new HexWithDirection(hex1, d1), new HexWithDirection(hex2, d2), color);
+		for (int i = 0; i < 3; i++) {
+			link(city, i, towns[i], 0);
+			link(towns[i], 1, towns[3], i);
+		}
+		for (int i = 0; i < 3; i++) {
+			link(towns[3], 3 + i, towns[4 + i], 0);
+			link(towns[4 + i], 1, towns[7], i);
+		}
+		link(towns[7], 3, towns[8], 0);
+
+		List<List<int>> paths = towns[8].connectionsGraphVertex.whereCanGoViaOwnRailInfo[(int)city.cityColor][(int)color - 1].paths;
+		Assert.Equal(9, paths.Count);
+		Assert.All(paths, path => Assert.Equal(city.townID, path[0]));
 	}
 
 	[Fact]

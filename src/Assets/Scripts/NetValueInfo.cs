@@ -174,11 +174,13 @@ public class NetValueInfo {
 		for (int a = 0; a < 7; a++) {
 			if (turnIndex != 1) {
 				netHeuristic += (a + 1) * (possibleMovesCount[a]);
-				netHeuristic += (a + 1) * (possiblePotentialmovesCount [a]) * possibleWeight;
+				if (calculatePotential) {
+					netHeuristic += (a + 1) * (possiblePotentialmovesCount [a]) * possibleWeight;
+				}
 			} else {
 
+				netHeuristic += (a + 1) * (a + 1) * (a + 1) * (possibleMovesCount [a]);
 				if (calculatePotential) {
-					netHeuristic += (a + 1) * (a + 1) * (a + 1) * (possibleMovesCount [a]);
 					netHeuristic += (a + 1) * (a + 1) * (a + 1) * (possiblePotentialmovesCount [a]) * possibleWeight;
 				
 				}

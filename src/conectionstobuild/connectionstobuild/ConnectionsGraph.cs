@@ -320,7 +320,7 @@ public class ConnectionsGraph : System.Object
 					isPathProper = false;
 				}
 			}
-			if(newPaths.Count > 6)
+			if(path.Count > 6)
 			{
 				isPathProper = false;
 			}

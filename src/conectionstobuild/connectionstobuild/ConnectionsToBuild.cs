@@ -318,7 +318,7 @@ public class ConnectionToBuild : System.Object
 		
 		
 		
-		if(actionKeyType == GameState.ActionKeyType.Urbanization && this.extraInfoTownId != -1)
+		if(!withVillages && actionKeyType == GameState.ActionKeyType.Urbanization && this.extraInfoTownId != -1)
 		{
 			
 			indForUrb_tmp1 = gameState.aimanager.connectionsGraph.vertexes[this.extraInfoTownId].hex.indX;

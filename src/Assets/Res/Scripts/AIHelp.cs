@@ -378,8 +378,8 @@ public class AIHelp : MonoBehaviour
         shouldAnimate = false;
 
         int supplyCount = 0, goodSupplyCount = 0;
-        if (buildPhaseMove.specialAction == BuildPhaseMove.SpecialAction.CityGrowth ||
-            buildPhaseMove.specialAction == BuildPhaseMove.SpecialAction.Urbanization)
+        if (buildPhaseMove != null && (buildPhaseMove.specialAction == BuildPhaseMove.SpecialAction.CityGrowth ||
+            buildPhaseMove.specialAction == BuildPhaseMove.SpecialAction.Urbanization))
         {
 
             supplyCount = goodsSupplySpaces.Count;
