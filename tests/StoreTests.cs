@@ -4,8 +4,9 @@ using Soomla.Store;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using static TestGame;
 
-//the Germany add-on behind the store, with just the title screen's objects these scripts look up
+//the title screen: the Germany add-on behind the store, the player setup and the language choice, with just the objects these scripts look up
 public class StoreTests {
 	private static SaveGam saveGam;
 	private static SteamBilling billing;
@@ -21,28 +22,6 @@ public class StoreTests {
 		saveGam.boardType = Board.MapType.MAP_000_USA;
 		billing = add<SteamBilling>("Billing");
 		typeof(SteamBilling).GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(billing, null);
-	}
-
-	//a new T on the object at path
-	private static T add<T>(string path) where T : Component, new() {
-		return make(path).AddComponent<T>();
-	}
-
-	//the object at path, created with its parents when missing
-	private static GameObject make(string path) {
-		GameObject parent = null;
-		foreach (string name in path.Split('/')) {
-			Transform child = parent == null ? null : parent.transform.Find(name);
-			GameObject go = parent == null ? GameObject.Find(name) : child == null ? null : child.gameObject;
-			if (go == null) {
-				go = new GameObject(name);
-				if (parent != null) {
-					go.transform.parent = parent.transform;
-				}
-			}
-			parent = go;
-		}
-		return parent;
 	}
 
 	[Fact]
@@ -94,6 +73,38 @@ public class StoreTests {
 		toggle.brownStar = playerList.brownStar;
 		toggle.OnClick();
 		Assert.Equal(AIPlayer.AIPlayerKind.Easy1, saveGam.players[0].type);
+	}
+
+	[Fact]
+	public void aiListShowsEachPlayersStars() {
+		AiPlayerList list = add<AiPlayerList>("SelectAIPlayerCanvas");
+		add<UIGrid>("SelectAIPlayerCanvas/PlayerSelectionScrollView/PlayerList");
+		list.playerListitem = make("AiListItemPrefab");
+		add<AiSelected>("AiListItemPrefab");
+		add<UILabel>("AiListItemPrefab/PlayerNameTxt");
+		for (int i = 0; i < 3; i++) {
+			make("AiListItemPrefab/StarGrid" + i);
+		}
+		list.bigStar = new GameObject("BigStar");
+		list.smallStar = new GameObject("SmallStar");
+
+		list.populatePlayerList();
+		List<AI_Info> kinds = GameStateSingleton.getAIPlayersList(saveGam.boardType);
+		for (int i = 0; i < kinds.Count; i++) {
+			Transform item = GameObject.Find("aiplayerList" + i).transform;
+			Assert.Equal(kinds[i].name, item.Find("PlayerNameTxt").GetComponent<UILabel>().text);
+			for (int grid = 0; grid < 3; grid++) {
+				Assert.Equal(kinds[i].aifeatures[grid].val, item.Find("StarGrid" + grid).childCount);
+			}
+		}
+	}
+
+	[Fact]
+	public void languageChoiceOpensBeforeAnyLanguageIsSaved() {
+		Transform radio = make("RadioImage").transform;
+		radio.localPosition = new Vector3(1, 2, 0);
+		add<LanuageRadioBtns>("LanguageBackground/FinishTurn2").positionLanguageBtn();
+		Assert.Equal(new Vector3(1, 2, 0), radio.localPosition);
 	}
 
 	//the player setup's list item, as the scene's prefab holds it

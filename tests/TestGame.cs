@@ -157,4 +157,26 @@ public static class TestGame {
 		payout(gs);
 		return gs;
 	}
+
+	//a new T on the object at path
+	public static T add<T>(string path) where T : Component, new() {
+		return make(path).AddComponent<T>();
+	}
+
+	//the object at path, created with its parents when missing
+	public static GameObject make(string path) {
+		GameObject parent = null;
+		foreach (string name in path.Split('/')) {
+			Transform child = parent == null ? null : parent.transform.Find(name);
+			GameObject go = parent == null ? GameObject.Find(name) : child == null ? null : child.gameObject;
+			if (go == null) {
+				go = new GameObject(name);
+				if (parent != null) {
+					go.transform.parent = parent.transform;
+				}
+			}
+			parent = go;
+		}
+		return parent;
+	}
 }

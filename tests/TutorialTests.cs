@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
 using Xunit;
 using Key = GameState.ActionKeyType;
 using Color = BoardFieldHex.CityColor;
@@ -53,6 +55,14 @@ public class TutorialTests {
 		Assert.Equal(key, error.message);
 	}
 
+	//the bid screen's confirm while its label still shows the placeholder makes no bid
+	private void confirmBidOnPlaceholder() {
+		TestGame.add<UILabel>("ScrollNum").text = Localization.Get("BidTxt");
+		Setloan screen = new GameObject("BidScreen").AddComponent<Setloan>();
+		typeof(Setloan).GetMethod("confirmBid", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(screen, null);
+		Assert.True(gs.playersOrderInfo[gs.currentPlayer].isHuman);
+	}
+
 	private void humanDelivers(int x, int y, params int[] directions) {
 		Assert.True(gs.moveGoodes_selectGoodToMove(x, y, 0));
 		foreach (int direction in directions) {
@@ -78,6 +88,7 @@ public class TutorialTests {
 		legal(gs.buyCapital(1, 4));
 
 		untilHuman(GameState.GamePhase.Bid, "Tutorial_T1_P2_U2_M1");
+		confirmBidOnPlaceholder();
 		Assert.Equal(1, gs.currentBidMinimumLevel);
 		refused("tutorial_bid_do_not_pass", gs.bid(gs.currentPlayer, -1));
 		refused("tutorial_bid_do_not_increase_level_so_much", gs.bid(gs.currentPlayer, 3));
@@ -108,7 +119,7 @@ public class TutorialTests {
 		refused("tutorial_move_yellow_from_10", TutorialManager.moveGoodsTutorialCheck(longer, gs));
 		humanDelivers(4, 0, 1);
 		untilHuman(GameState.GamePhase.MoveGoods, "Tutorial_T1_P5_U5_M1");
-		refused("tutorial move you should upgrade loco", gs.finishMoveSupplies(humanIndex()));
+		refused("tutorial_move_you_should_upgrade_loco", gs.finishMoveSupplies(humanIndex()));
 		humanUpgradesLocomotive();
 	}
 

@@ -128,8 +128,8 @@ public class RotateRails : MonoBehaviour {
             click = false;
             dragging = false;
             fixPosition();
-            if ((UICamera.hoveredObject.name == "Container" && xRadius < 2 && yRadius < 2) || (UICamera.hoveredObject.name.Contains("Rail") && xRadius < 2 && yRadius < 2) ||
-               (UICamera.hoveredObject.name.Contains("City") && xRadius < 2 && yRadius < 2)) {
+            if (UICamera.hoveredObject != null && ((UICamera.hoveredObject.name == "Container" && xRadius < 2 && yRadius < 2) || (UICamera.hoveredObject.name.Contains("Rail") && xRadius < 2 && yRadius < 2) ||
+               (UICamera.hoveredObject.name.Contains("City") && xRadius < 2 && yRadius < 2))) {
                 UIDragDropItem.disabled = false;
                 UIDragDropItem.itemActive = false;
                 TrackController.setCurrentTrack(null);

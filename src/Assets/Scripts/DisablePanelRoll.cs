@@ -253,7 +253,7 @@ public class DisablePanelRoll : MonoBehaviour {
                     GameObject.Find("TutorialArrow2").GetComponent<RectTransform>().localRotation = Quaternion.Euler(0, 0, 157.12f);
                     StartCoroutine(animateTutorialArrows(3));
                 }
-                else if (gameState.currentGameTurn == 1 && gameState.unMovedGoogsPlayerLeft < 3)
+                else if (gameState.currentGameTurn == 1 && gameState.unMovedGoogsPlayerLeft <= 3)
                 {
                     animateArrows = true;
                     gamePlay.tutorialArrow.SetActive(true);

@@ -143,7 +143,7 @@ public class FinishTurn : MonoBehaviour
 
             if (VectorMap.mappedGoods[hex.indX, hex.indY] != null)
             {
-                GameObject goods = VectorMap.mappedTokens[hex.indX, hex.indY];
+                GameObject goods = VectorMap.mappedGoods[hex.indX, hex.indY];
                 Destroy(goods);
             }
 

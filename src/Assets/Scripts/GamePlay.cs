@@ -875,10 +875,10 @@ public class GamePlay : MonoBehaviour {
 		gameOver.SetActive(true);
 		TweenAlpha.Begin(GameObject.Find("GameOver"), 1f, 1f);
 		for(int i = 1; i <	gameState.startNumberOfPlayers + 1; i++){
-			if(i <= gameState.numberOfPlayers){
+			if(playerWins[i-1,0] < gameState.numberOfPlayers){
 				playerInfo = gameState.playersOrderInfo[playerWins[i-1,0]];
 			} else {
-				playerInfo = gameState.bankruptPlayers[playerWins[i-1,0]];
+				playerInfo = gameState.bankruptPlayers[playerWins[i-1,0] - gameState.numberOfPlayers];
 			}
 			GameObject.Find("GameOver/Player"+i+"End").GetComponent<UIWidget>().alpha = 1;
 			GameObject.Find("GameOver/Player"+i+"End/Player"+i+"NameEnd").GetComponent<UILabel>().text = playerInfo.name;
@@ -925,12 +925,12 @@ public class GamePlay : MonoBehaviour {
 							finalArray[k,0] = finalArray[k - 1,0];
 							finalArray[k,1] = finalArray[k - 1,1];
 						}
-						finalArray[j,0] = numberBankrupt;
+						finalArray[j,0] = i;
 						finalArray[j,1] = gameState.bankruptPlayers[numberBankrupt].calculateModyfiedVictoryPointExtra();
 						numberBankrupt++;
 						break;
 					} else if(finalArray[j,0] == -1){
-						finalArray[j,0] = numberBankrupt;
+						finalArray[j,0] = i;
 						finalArray[j,1] = gameState.bankruptPlayers[numberBankrupt].calculateModyfiedVictoryPointExtra();
 						numberBankrupt++;
 						break;
@@ -1439,6 +1439,7 @@ public class GamePlay : MonoBehaviour {
 				if(!gameState.bankruptPlayers[tempInt].isHuman){
 					tempPlayerSetup.type = gameState.bankruptPlayers[tempInt].aiPlayerKind;
 					tempPlayerSetup.playerBot = true;
+					tempPlayerSetup.botName = gameState.bankruptPlayers[tempInt].name;
 				} else {
 					tempPlayerSetup.playerBot = false;
 				}

@@ -374,9 +374,13 @@ public class GameStateSingleton{
 		Debug.Log ("file = "  + path+fileName);
 		FileStream file = File.Open (path+fileName, FileMode.Open);
 		Debug.Log ("kuku1");
-		T save = (T)bf.Deserialize(file);
-		Debug.Log ("kuku2");
-		file.Close();
+		T save;
+		try {
+			save = (T)bf.Deserialize(file);
+			Debug.Log ("kuku2");
+		} finally {
+			file.Close();
+		}
 		Debug.Log ("kuku3");
 		return save;
 	}

@@ -30,7 +30,7 @@ public class GoodsDragDetection : MonoBehaviour {
 		if (state.board.goodsSupplySpaces.Count > 0)
 		{
 			int stackedGoodsAdd;
-			stackedGoodsAdd = state.board.goodsSupplySpaces [0].Count;
+			stackedGoodsAdd = state.board.goodsSupplySpaces [findIndex(goodsName)].Count;
 			if (stackedGoodsAdd < 3) {
 				GameObject.Find (clone.name + "/AddGoods0").GetComponent<Image> ().sprite = Resources.Load<Sprite> ("GoodsPrefab/" + GameObject.Find (goodsName + "/Goods0").GetComponent<UISprite> ().spriteName);
 				GameObject.Find (clone.name + "/AddGoods1").GetComponent<Image> ().sprite = Resources.Load<Sprite> ("GoodsPrefab/" + GameObject.Find (goodsName + "/Goods1").GetComponent<UISprite> ().spriteName);
@@ -117,7 +117,7 @@ public class GoodsDragDetection : MonoBehaviour {
 			int goodIndex = findIndex(goodsName);
 				
 			if(state.board.goodsSupplySpaces.Count>0){
-				goodsAmounts = state.board.goodsSupplySpaces[0].Count;
+				goodsAmounts = state.board.goodsSupplySpaces[goodIndex].Count;
 			}
 			draggedOut=false;
 			if (state.gamePhase != GameState.GamePhase.BuildTrack) {

@@ -12,7 +12,7 @@ public class LanuageRadioBtns : MonoBehaviour {
     public void positionLanguageBtn()
     {
         language = PlayerPrefs.GetString("Language");
-        if(language != null){
+        if(!string.IsNullOrEmpty(language)){
             GameObject.Find("RadioImage").transform.localPosition = GameObject.Find(language + "Language").transform.localPosition;
         }
     }

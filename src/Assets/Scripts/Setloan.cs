@@ -123,6 +123,9 @@ public class Setloan : MonoBehaviour {
 			if (playerPass){
 				error = gameState.bid_ckeck(currentPlayer, -1);
 			}
+			else if (bidAmount == Localization.Get("BidTxt")){
+				return;
+			}
 			else{
 				error = gameState.bid_ckeck(currentPlayer, int.Parse(bidAmount));
 			}
@@ -298,7 +301,6 @@ public class Setloan : MonoBehaviour {
 		GamePlay.quickOptionLoanPawns();
 		
 		if(gameState.unBuyCapitalPlayerLeft == 0){
-			StartCoroutine(threadCoroutine());
 			StartCoroutine(gamePlay.animateCanvasCoRoutine(gamePlay.loanCanvas, gamePlay.bidCanvas));
 			if(gameState.playersOrderInfo[gameState.currentPlayer].actionKeyType == GameState.ActionKeyType.TurnOrder){
 				PassActionCard.SetActive(true);
@@ -331,7 +333,9 @@ public class Setloan : MonoBehaviour {
 		else{
 			GameObject.Find("LoanCanvas/Banner/TurnTxt").GetComponent<UILabel>().enabled = false;
 		}
-		
+		if(gameState.unBuyCapitalPlayerLeft == 0){
+			StartCoroutine(threadCoroutine());
+		}
 	}
 
 	public void startThreadedCoroutine(){
@@ -948,6 +952,9 @@ public class Setloan : MonoBehaviour {
 		}
 		
 		StartCoroutine(threadCoroutine());
+		while(threadedCo){
+			yield return new WaitForEndOfFrame();
+		}
 		bidWaiting = false;
 		if(gameState.playersOrderInfo[gameState.currentPlayer].locomotiveLevel == 6){
 			gamePlay.blockChoosenActionCards(GameState.ActionKeyType.Locomotive);

@@ -273,7 +273,7 @@ public class GoodsPlaceOnClick : MonoBehaviour {
 
 																																									
 							if(!DisablePanelRoll.guiClick && gameState.playersOrderInfo[gameState.currentPlayer].isHuman 
-						   	&& UICamera.hoveredObject.name == "UI Root") {
+						   	&& UICamera.hoveredObject != null && UICamera.hoveredObject.name == "UI Root") {
 
 							lerpZoomOut = Camera.main.orthographicSize;
 

@@ -42,11 +42,11 @@ public class AiPlayerList : MonoBehaviour {
 			for(int j = 0; j < 5; j++)
 			{
 				if(j <= temp1 - 1) 
-					NGUITools.AddChild(GameObject.Find(tempClone.name + "StarGrid0"),bigStar);
+					NGUITools.AddChild(GameObject.Find(tempClone.name + "/StarGrid0"),bigStar);
 				if(j <= temp2 - 1) 
-					NGUITools.AddChild(GameObject.Find(tempClone.name + "StarGrid1"),smallStar);
+					NGUITools.AddChild(GameObject.Find(tempClone.name + "/StarGrid1"),smallStar);
 				if(j <= temp3 - 1) 
-					NGUITools.AddChild(GameObject.Find(tempClone.name + "StarGrid2"),smallStar);
+					NGUITools.AddChild(GameObject.Find(tempClone.name + "/StarGrid2"),smallStar);
 			}
 		}
 		

@@ -121,7 +121,7 @@ public class ADrag : MonoBehaviour {
 		if(DisablePanelRoll.checkFlag() && currentRail != transform.name){
 			return;	
 		}
-		if(scrollViewActive || UICamera.hoveredObject.name == "Container" || UICamera.hoveredObject.name.Contains("Rail")){
+		if(scrollViewActive || (UICamera.hoveredObject != null && (UICamera.hoveredObject.name == "Container" || UICamera.hoveredObject.name.Contains("Rail")))){
             currentRail = null;
             if (clone == null)
 			    clone = null;

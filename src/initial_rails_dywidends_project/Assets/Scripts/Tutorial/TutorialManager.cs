@@ -188,7 +188,7 @@ public class TutorialManager
                 int locomotiveLevel = gameState.playersOrderInfo[gameState.currentPlayer].locomotiveLevel;
                 if (locomotiveLevel <= 1)
                 {
-                    return new ErrorBuildTrack(false, ErrorBuildTrack.ErrorBuildTrackType.Tutorial, SteamLocalizationManager.get("tutorial move you should upgrade loco"));
+                    return new ErrorBuildTrack(false, ErrorBuildTrack.ErrorBuildTrackType.Tutorial, SteamLocalizationManager.get("tutorial_move_you_should_upgrade_loco"));
                 }
             }
         }
