@@ -214,7 +214,6 @@ public class Board {
     public void addCityOrVillage(int x, int y, string name, BoardFieldHex.CityType cityType, BoardFieldHex.CityColor cityColor) {
         BoardFieldHex hex = hexes[x, y];
         hex.addCityOrVillage(name, cityType);
-        hex.cityName = name;
         hex.cityColor = cityColor;
     }
 }
