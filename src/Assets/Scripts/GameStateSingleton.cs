@@ -299,9 +299,9 @@ public class GameStateSingleton{
 			return true;
 		case InfoMove.MooveType.VPOrIncome:
 			
-			PlayerAndErnedPoints PandEP = new PlayerAndErnedPoints(move.specialVal1,move.val);
+			PlayerAndErnedPoints playerAndErnedPoints = new PlayerAndErnedPoints(move.specialVal1,move.val);
 
-			ErrorBuildTrack error2 = gameState.upgradeIncomeLevelOrVP(PandEP,move.specialBool);
+			ErrorBuildTrack error2 = gameState.upgradeIncomeLevelOrVP(playerAndErnedPoints,move.specialBool);
 			
 			return error2.isLegal;
 		case InfoMove.MooveType.EndTurnMove:

@@ -66,11 +66,11 @@ public class LogFilesManager {
 	{
 		InfoGameState info = new InfoGameState (gameState);
 
-		XmlSerializer writerPlayer = new XmlSerializer(typeof(InfoGameState));
+		XmlSerializer gameStateSerializer = new XmlSerializer(typeof(InfoGameState));
 
 		using (Stream file = File.Open(pathForAutosave(), FileMode.Create))
 		{
-			writerPlayer.Serialize(file, info);
+			gameStateSerializer.Serialize(file, info);
 		}
 	}
 
@@ -254,11 +254,11 @@ public class LogFilesManager {
 
 		System.IO.File.AppendAllText(pathForAutosave(), "#");
 		
-		XmlSerializer writerPlayer = new XmlSerializer(typeof(InfoMove));
+		XmlSerializer infoMoveSerializer = new XmlSerializer(typeof(InfoMove));
 		
 		using (Stream file = File.Open(pathForAutosave(), FileMode.Append))
 		{
-			writerPlayer.Serialize(file, toWrite);
+			infoMoveSerializer.Serialize(file, toWrite);
 		}
 	}
 
