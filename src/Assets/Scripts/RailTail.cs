@@ -212,13 +212,13 @@ public class RailTail{
 			return newConections;
 		}
 
-		public int buildCost(Side topPart)
+		public int buildCost(Side side)
 		{
 			int cost = 0;
 			
 			int[] conections;
 			
-			if(topPart == Side.top)
+			if(side == Side.top)
 			{
 				conections = this.conections1;
 			}

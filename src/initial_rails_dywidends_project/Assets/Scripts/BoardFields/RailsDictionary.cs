@@ -92,17 +92,17 @@ public class RailsDictionary
     {
        
 
-        int actionKey = connectinsToNumber(conections);
+        int posAtHashArray = connectinsToNumber(conections);
 
-        if (actionKey < hashTable.Length)
+        if (posAtHashArray < hashTable.Length)
         {
           
-            if(hashTable[actionKey] == null)
+            if(hashTable[posAtHashArray] == null)
             {
                 return new List<int>();
             }
 
-            return hashTable[actionKey];
+            return hashTable[posAtHashArray];
         }
         else
         {
