@@ -173,9 +173,7 @@ public class RailTail{
 				orginal = conections2;
 			}
 
-			int[] rotatedConnections = rotateConnections(orginal,rotation);
-
-			return rotatedConnections;
+			return rotateConnections(orginal,rotation);
 		}
 
 		public static bool compareConnections(int[] con1, int[] con2)

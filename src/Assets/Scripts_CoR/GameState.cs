@@ -249,8 +249,7 @@ public class GameState {
     }
 
     public string getDebugString() {
-        string txt = "txt debug string";
-        return txt;
+        return "txt debug string";
     }
 
     public int playerPointsForColor(PlayerInfo.PlayerColor color) {
@@ -853,8 +852,7 @@ public class GameState {
         int[] connectionsAfterRotation = new int[6];
         for (int i = 0; i < 6; i++) {
             int j = (i - rotation + 6) % 6;
-            int temp2 = (connection[j] == -1 || connection[j] == 6) ? (connection[j]) : ((connection[j] + rotation + 6) % 6);
-            connectionsAfterRotation[i] = temp2;
+            connectionsAfterRotation[i] = (connection[j] == -1 || connection[j] == 6) ? (connection[j]) : ((connection[j] + rotation + 6) % 6);
         }
         return connectionsAfterRotation;
     }
@@ -2148,8 +2146,7 @@ public class GameState {
     }
 
     public BuildPhaseMove ai_buildTrack() {
-        BuildPhaseMove buildPhaseMove = currentAIPlayer().buildTrack();
-        return buildPhaseMove;
+        return currentAIPlayer().buildTrack();
     }
 
     public PathForMoveGoods ai_moveGoods() {
