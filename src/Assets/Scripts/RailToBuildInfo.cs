@@ -56,7 +56,7 @@ public class RailToBuildInfo {
 			for (int b = 0; b < 6; b++) {
 				int[] rotatedConnections = RailTail.rotateConnections (checkConnections, b);
 				if (RailTail.compareConnections (connections, rotatedConnections)) {
-					side = (RailTail.Side) (a == 0 ? 0 : 1);
+					side = a == 0 ? RailTail.Side.top : RailTail.Side.bottom;
 					rotation = b;
 					return;
 				}
