@@ -59,7 +59,7 @@ public class HeuristicHelper_moveGoods
 			oblkiwanyWspolczynnik = 0.05;
 		}
 		
-		return ((double)2)*oblkiwanyWspolczynnik*(gameState.maxGameTurn-gameState.currentGameTurn);
+		return 2*oblkiwanyWspolczynnik*(gameState.maxGameTurn-gameState.currentGameTurn);
 		
 	}
 	
