@@ -168,9 +168,9 @@ public class MinMaxAlgorythmer {
 
 		ConnectionsGraph connGraph = gameState.board.connectionsGraph;
 		for (int v = 0; v < connGraph.vertexes.Length; v++) {
-			PathForMoveGoods[][] pthsFrGd = takeUpg ? connGraph.vertexes [v].pathsForGoodsUpdated : connGraph.vertexes [v].pathsForGoods;
-			for (int w = 0; w < pthsFrGd.Length; w++) {
-				PathForMoveGoods path = pthsFrGd[w][colorID];
+			PathForMoveGoods[][] pathsForGoods = takeUpg ? connGraph.vertexes [v].pathsForGoodsUpdated : connGraph.vertexes [v].pathsForGoods;
+			for (int w = 0; w < pathsForGoods.Length; w++) {
+				PathForMoveGoods path = pathsForGoods[w][colorID];
 				if (path.directions.Count > 0) {
 					BoardFieldHex hex = path.vertexes [0].hex;
 					for (int i = 0; i < hex.goods.Count; i++) {

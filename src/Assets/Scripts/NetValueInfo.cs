@@ -9,7 +9,7 @@ public class NetValueInfo {
 	private ConnectionsGraph connectionsGraph;
 	private int playerColorInt;
 	private int turnIndex;
-	private int homMayCommonVertexes;
+	private int howManyCommonVertexes;
 
 	private double possibleWeight;
 	private double enemyWeightVertex;
@@ -91,11 +91,11 @@ public class NetValueInfo {
 		}
 		for (int a = 0; a < connectionsGraph.vertexes.Length; a++) {
 			List<BoardFieldHex.CityColor> goods = connectionsGraph.vertexes [a].hex.goods;
-			WhereCanGoViaOwnRailInfo[][] whrCnGoArray = connectionsGraph.vertexes [a].whereCanGoViaOwnRailInfo;
+			WhereCanGoViaOwnRailInfo[][] whereCanGoArray = connectionsGraph.vertexes [a].whereCanGoViaOwnRailInfo;
 			for (int b = 0; b < 5; b++) {
 				BoardFieldHex.CityColor goodCol = (BoardFieldHex.CityColor)b;
-				List<List<int>> whrCnGo = whrCnGoArray [b] [playerColorInt].paths;
-				foreach (List<int> path in whrCnGo) {
+				List<List<int>> whereCanGo = whereCanGoArray [b] [playerColorInt].paths;
+				foreach (List<int> path in whereCanGo) {
 					if (path.Count < 8) {
 						if (goods.Contains (goodCol)) {
 							int goodContainsColor = 0;
@@ -118,7 +118,7 @@ public class NetValueInfo {
 			}
 		}
 
-		homMayCommonVertexes = 0;
+		howManyCommonVertexes = 0;
 		PlayerInfo.PlayerColor playerColor = (PlayerInfo.PlayerColor)(playerColorInt + 1);
 		for (int a = 0; a < connectionsGraph.vertexes.Length; a++) {
 			bool isIn = false;
@@ -130,7 +130,7 @@ public class NetValueInfo {
 			if (isIn) {
 				for (int c = 0; c < 6; c++) {
 					if (connectionsGraph.vertexes [a].connectionsColors [c] != playerColor && connectionsGraph.vertexes [a].connectionsColors [c] != 0) {
-						homMayCommonVertexes += 1;
+						howManyCommonVertexes += 1;
 					}
 				}
 			}
@@ -140,12 +140,12 @@ public class NetValueInfo {
 	public double getExtraNetHeuristic(List<BoardFieldHex.CityColor> extraGoodsToAdd, int extraTownId) {
 		double netHeuristic = 0;
 		List<BoardFieldHex.CityColor> goods = connectionsGraph.vertexes [extraTownId].hex.goods;
-		WhereCanGoViaOwnRailInfo[][] whrCnGoArray = connectionsGraph.vertexes [extraTownId].whereCanGoViaOwnRailInfo;
+		WhereCanGoViaOwnRailInfo[][] whereCanGoArray = connectionsGraph.vertexes [extraTownId].whereCanGoViaOwnRailInfo;
 
 		for (int a = 0; a < extraGoodsToAdd.Count; a++) {
 			int goodColor = (int)extraGoodsToAdd [a];
-			List<List<int>> whrCnGo = whrCnGoArray [goodColor][playerColorInt].paths;
-			foreach (List<int> path in whrCnGo) {
+			List<List<int>> whereCanGo = whereCanGoArray [goodColor][playerColorInt].paths;
+			foreach (List<int> path in whereCanGo) {
 				if (turnIndex != 1) {
 					if (goods.Contains((BoardFieldHex.CityColor)goodColor)){
 						netHeuristic += path.Count;
@@ -191,7 +191,7 @@ public class NetValueInfo {
 			netHeuristic = 0;
 		}
 
-		netHeuristic -= homMayCommonVertexes * enemyWeightVertex;
+		netHeuristic -= howManyCommonVertexes * enemyWeightVertex;
 		return netHeuristic;
 	}
 

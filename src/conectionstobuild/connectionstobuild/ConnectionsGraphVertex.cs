@@ -193,19 +193,19 @@ public class ConnectionsGraphVertex
 			return;
 		}
 		
-		PathForMoveGoods[][] np = new PathForMoveGoods[pathsForGoods.Length-1][];
-		PathForMoveGoods[][] np2 = new PathForMoveGoods[pathsForGoodsUpdated.Length-1][];
+		PathForMoveGoods[][] newPathsForGoods = new PathForMoveGoods[pathsForGoods.Length-1][];
+		PathForMoveGoods[][] newPathsForGoodsUpdated = new PathForMoveGoods[pathsForGoodsUpdated.Length-1][];
 		
-		for(int i=0;i<np.Length;i++)
+		for(int i=0;i<newPathsForGoods.Length;i++)
 		{
 			int j = i >= which ? i+1 : i;
 			
-			np[i] = pathsForGoods[j];
-			np2[i] = pathsForGoodsUpdated[j];
+			newPathsForGoods[i] = pathsForGoods[j];
+			newPathsForGoodsUpdated[i] = pathsForGoodsUpdated[j];
 		}
 		
-		pathsForGoods = np;
-		pathsForGoodsUpdated = np2;
+		pathsForGoods = newPathsForGoods;
+		pathsForGoodsUpdated = newPathsForGoodsUpdated;
 		
 		this.hex.goods.RemoveAt(which);
 	}
