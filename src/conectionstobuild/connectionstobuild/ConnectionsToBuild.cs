@@ -309,8 +309,8 @@ public class ConnectionToBuild : System.Object
 	{
 		int result = 0;
 		
-		int indForUrb_tmp1 = -1;
-		int indForUrb_tmp2 = -1;
+		int indForUrbX = -1;
+		int indForUrbY = -1;
 		if(actionKeyType != GameState.ActionKeyType.Urbanization)
 		{
 			withVillages = true;
@@ -321,8 +321,8 @@ public class ConnectionToBuild : System.Object
 		if(!withVillages && actionKeyType == GameState.ActionKeyType.Urbanization && this.extraInfoTownId != -1)
 		{
 			
-			indForUrb_tmp1 = gameState.aimanager.connectionsGraph.vertexes[this.extraInfoTownId].hex.indX;
-			indForUrb_tmp2 = gameState.aimanager.connectionsGraph.vertexes[this.extraInfoTownId].hex.indY;
+			indForUrbX = gameState.aimanager.connectionsGraph.vertexes[this.extraInfoTownId].hex.indX;
+			indForUrbY = gameState.aimanager.connectionsGraph.vertexes[this.extraInfoTownId].hex.indY;
 		}
 		
 		
@@ -330,7 +330,7 @@ public class ConnectionToBuild : System.Object
 		
 		for(int i=0;i<railsToBuild.Count;i++)
 		{
-			if(railsToBuild[i].whereX != indForUrb_tmp1 || railsToBuild[i].whereY != indForUrb_tmp2)
+			if(railsToBuild[i].whereX != indForUrbX || railsToBuild[i].whereY != indForUrbY)
 			{
 				result += railsToBuild[i].calculateBuildCost(gameState);
 			}
@@ -339,7 +339,7 @@ public class ConnectionToBuild : System.Object
 		{
 			for(int i=0;i<railsToBuild2.Count;i++)
 			{
-				if(railsToBuild2[i].whereX != indForUrb_tmp1 || railsToBuild2[i].whereY != indForUrb_tmp2)
+				if(railsToBuild2[i].whereX != indForUrbX || railsToBuild2[i].whereY != indForUrbY)
 				{
 					result += railsToBuild2[i].calculateBuildCost(gameState);
 				}
@@ -348,7 +348,7 @@ public class ConnectionToBuild : System.Object
 		
 		if(this.railsToBuildOnStart != null)
 		{
-			if(railsToBuildOnStart.whereX != indForUrb_tmp1 || railsToBuildOnStart.whereY != indForUrb_tmp2)
+			if(railsToBuildOnStart.whereX != indForUrbX || railsToBuildOnStart.whereY != indForUrbY)
 			{
 				result += railsToBuildOnStart.calculateBuildCost(gameState);
 			}

@@ -505,9 +505,9 @@ public class AIHelp : MonoBehaviour
                         rail.transform.localScale = new Vector3(1.2f, 1.2f, 1f);
 
                         string railNamed = rail.name;
-                        string pattern = string.Empty;
-                        string replace = "(Clone)";
-                        string result = railNamed.Replace(replace, pattern);
+                        string newValue = string.Empty;
+                        string oldValue = "(Clone)";
+                        string result = railNamed.Replace(oldValue, newValue);
 
                         rail.transform.Find(result).gameObject.GetComponent<RectTransform>().transform.eulerAngles=rotation;
 
@@ -635,9 +635,9 @@ public class AIHelp : MonoBehaviour
                             rail.transform.localScale = new Vector3(1.2f, 1.2f, 1f);
 
                             string railNamed = rail.name;
-                            string pattern = string.Empty;
-                            string replace = "(Clone)";
-                            string result = railNamed.Replace(replace, pattern);
+                            string newValue = string.Empty;
+                            string oldValue = "(Clone)";
+                            string result = railNamed.Replace(oldValue, newValue);
 
                             rail.transform.Find(result).gameObject.GetComponent<RectTransform>().transform.eulerAngles = rotation;
 
@@ -848,9 +848,9 @@ public class AIHelp : MonoBehaviour
                         Destroy(temp1);
                         InitGoods.goodsPlacement(true);
 
-                        GameObject markeffer = Instantiate(growthMarker, new Vector3(goodsPosition.x - 1.55f, goodsPosition.y, 10), Quaternion.identity) as GameObject;
-                        markeffer.transform.FindChild("CityGrowthMarkerImg").GetComponent<Image>().color = new Color(1, 1, 1, 0);
-                        Camera.main.GetComponent<GamePlay>().alphaGrowthMarkered(markeffer);
+                        GameObject marker = Instantiate(growthMarker, new Vector3(goodsPosition.x - 1.55f, goodsPosition.y, 10), Quaternion.identity) as GameObject;
+                        marker.transform.FindChild("CityGrowthMarkerImg").GetComponent<Image>().color = new Color(1, 1, 1, 0);
+                        Camera.main.GetComponent<GamePlay>().alphaGrowthMarkered(marker);
 
                         int temp = goodsSupplySpaces.Count;
                         if (buildPhaseMove.specialAction_goodsIndex < 10)
@@ -1213,9 +1213,9 @@ public class AIHelp : MonoBehaviour
                             rail.transform.localScale = new Vector3(1.2f, 1.2f, 1f);
 
                             string railNamed = rail.name;
-                            string pattern = string.Empty;
-                            string replace = "(Clone)";
-                            string result = railNamed.Replace(replace, pattern);
+                            string newValue = string.Empty;
+                            string oldValue = "(Clone)";
+                            string result = railNamed.Replace(oldValue, newValue);
 
                             rail.transform.Find(result).gameObject.GetComponent<RectTransform>().transform.eulerAngles = rotation;
 
