@@ -129,7 +129,7 @@ public class NetValueInfo {
 			}
 			if (isIn) {
 				for (int c = 0; c < 6; c++) {
-					if (connectionsGraph.vertexes [a].connectionsColors [c] != playerColor && connectionsGraph.vertexes [a].connectionsColors [c] != 0) {
+					if (connectionsGraph.vertexes [a].connectionsColors [c] != playerColor && connectionsGraph.vertexes [a].connectionsColors [c] != PlayerInfo.PlayerColor.None) {
 						howManyCommonVertexes += 1;
 					}
 				}

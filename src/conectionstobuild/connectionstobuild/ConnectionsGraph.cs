@@ -232,7 +232,7 @@ public class ConnectionsGraph : System.Object
 				List<int> pathTmp = Factory.whereCanGo(whereCanGoViaOwnRailInfo.paths[i]);
 				
 				pathTmp.Add(v1.hex.townID);
-				if(pathTmp.Count <= 6/*wiecej to nie warto i sie rekurencja i petle tworza*/)
+				if(pathTmp.Count <= AIManager.MAX_PATH_LINKS/*wiecej to nie warto i sie rekurencja i petle tworza*/)
 				{
 					newPaths.Add(pathTmp);
 				}
@@ -243,7 +243,7 @@ public class ConnectionsGraph : System.Object
 			List<int> pathTmp = Factory.whereCanGo();
 				
 			pathTmp.Add(v1.hex.townID);
-			if(pathTmp.Count <= 6/*wiecej to nie warto i sie rekurencja i petle tworza*/)
+			if(pathTmp.Count <= AIManager.MAX_PATH_LINKS/*wiecej to nie warto i sie rekurencja i petle tworza*/)
 			{
 				newPaths.Add(pathTmp);
 			}
@@ -320,7 +320,7 @@ public class ConnectionsGraph : System.Object
 					isPathProper = false;
 				}
 			}
-			if(path.Count > 6)
+			if(path.Count > AIManager.MAX_PATH_LINKS)
 			{
 				isPathProper = false;
 			}

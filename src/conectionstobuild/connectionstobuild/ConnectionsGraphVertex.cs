@@ -71,7 +71,7 @@ public class ConnectionsGraphVertex
 			pathsForGoods[i] = new PathForMoveGoods[gameState.startNumberOfPlayers];
 			for(int j=0;j<gameState.startNumberOfPlayers;j++)
 			{
-				pathsForGoods[i][j] = new PathForMoveGoods(6,gameState.startNumberOfPlayers);
+				pathsForGoods[i][j] = new PathForMoveGoods(AIManager.MAX_PATH_LINKS,gameState.startNumberOfPlayers);
 				
 				pathsForGoods[i][j].goodColor = goods[i];
 			}
@@ -84,7 +84,7 @@ public class ConnectionsGraphVertex
 			pathsForGoodsUpdated[i] = new PathForMoveGoods[gameState.startNumberOfPlayers];
 			for(int j=0;j<gameState.startNumberOfPlayers;j++)
 			{
-				pathsForGoodsUpdated[i][j] = new PathForMoveGoods(6,gameState.startNumberOfPlayers);
+				pathsForGoodsUpdated[i][j] = new PathForMoveGoods(AIManager.MAX_PATH_LINKS,gameState.startNumberOfPlayers);
 				
 				pathsForGoodsUpdated[i][j].goodColor = goods[i];
 			}
