@@ -50,10 +50,9 @@ public class AStarNode : System.Object
 		if(that == null)
 			return null;
 		
-	    RailToBuildInfo r = new RailToBuildInfo(that);
 	    
 	    
-	    return r;
+	    return new RailToBuildInfo(that);
 	}
 	
 	void Start () {
