@@ -29,7 +29,7 @@ public class PathForMoveGoods
 	}
 	public PathForMoveGoods(int numberOfPlayers, ConnectionsGraphVertex vertex_start) {
 		reload ();
-		initElements (6, numberOfPlayers);
+		initElements (AIManager.MAX_PATH_LINKS, numberOfPlayers);
 		vertexes.Add (vertex_start);
 	}
 
