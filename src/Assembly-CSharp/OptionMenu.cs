@@ -20,8 +20,8 @@ using UnityEngine;
 		toggleMusicTemp = ((PlayerPrefs.GetInt ("OptionsMusic")==1) ? true:false);
 		toggleEffectsTemp = ((PlayerPrefs.GetInt ("OptionsEffects")==1) ? true:false);
 
-		sliderValue = (float)PlayerPrefs.GetFloat("SliderValue");
-		currentPlayerValue = (float)PlayerPrefs.GetFloat("CurrentPlayerValue");
+		sliderValue = PlayerPrefs.GetFloat("SliderValue");
+		currentPlayerValue = PlayerPrefs.GetFloat("CurrentPlayerValue");
 
 		GameObject.Find ("AnimationTime/Slider").GetComponent<UISlider> ().value = sliderValue;
 		GameObject.Find ("CurrentPlayerTime/Slider").GetComponent<UISlider> ().value = currentPlayerValue;

@@ -189,7 +189,7 @@ public class SaveGam : MonoBehaviour {
 	void Start () {
 
 		restoreBtn = false;
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
 		string language = PlayerPrefs.GetString ("Language");
 		if (language == string.Empty) {
