@@ -104,9 +104,9 @@ public class RotateRails : MonoBehaviour {
 
         Vector3 camPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
-        Vector3 zero = Camera.main.ScreenToWorldPoint(Camera.main.transform.position) - Camera.main.ScreenToWorldPoint(transform.position);
+        Vector3 offset = Camera.main.ScreenToWorldPoint(Camera.main.transform.position) - Camera.main.ScreenToWorldPoint(transform.position);
 
-        if (zero.x > 0.5 || zero.x < -.5 || zero.y > .25 || zero.y < -.25) {
+        if (offset.x > 0.5 || offset.x < -.5 || offset.y > .25 || offset.y < -.25) {
             Vector3 move = Vector3.MoveTowards(Camera.main.transform.position, new Vector3(camPos.x, camPos.y,
                 Camera.main.transform.position.z), animSpeed * Time.deltaTime);
 
@@ -439,13 +439,13 @@ public class RotateRails : MonoBehaviour {
 
             transform.parent.Find("LandTypeImg").GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("Rails/ic_pay_mountains");
             bool up = true;
-            float endTime = Time.time;
-            float startTime = endTime + (lengthTime);
+            float currentTime = Time.time;
+            float endTime = currentTime + (lengthTime);
             float scale = 1, alpha = 0;
 
 
-            while (startTime > endTime) {
-                endTime = Time.time;
+            while (endTime > currentTime) {
+                currentTime = Time.time;
                 if (alpha < 1)
                     alpha += (alphaSpeed * 2);
                 if (up)
@@ -505,11 +505,11 @@ public class RotateRails : MonoBehaviour {
                     transform.parent.Find("CostImg").GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("Rails/ic_coins_09");
                     break;
             }
-            endTime = Time.time;
-            startTime = endTime + (lengthTime);
+            currentTime = Time.time;
+            endTime = currentTime + (lengthTime);
 
-            while (startTime > endTime) {
-                endTime = Time.time;
+            while (endTime > currentTime) {
+                currentTime = Time.time;
                 alpha -= (alphaSpeed);
                 if (up)
                     scale += scaleSpeed;
@@ -545,14 +545,14 @@ public class RotateRails : MonoBehaviour {
             //river
 
             bool up = true;
-            float endTime = Time.time;
-            float startTime = endTime + (lengthTime);
+            float currentTime = Time.time;
+            float endTime = currentTime + (lengthTime);
             transform.parent.Find("LandTypeImg").GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("Rails/ic_pay_water"); ;
             float scale = 1, alpha = 0;
 
 
-            while (startTime > endTime) {
-                endTime = Time.time;
+            while (endTime > currentTime) {
+                currentTime = Time.time;
                 if (alpha < 1)
                     alpha += (alphaSpeed * 2);
                 if (up)
@@ -611,10 +611,10 @@ public class RotateRails : MonoBehaviour {
                     transform.parent.Find("CostImg").GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("Rails/ic_coins_09");
                     break;
             }
-            endTime = Time.time;
-            startTime = endTime + (lengthTime);
-            while (startTime > endTime) {
-                endTime = Time.time;
+            currentTime = Time.time;
+            endTime = currentTime + (lengthTime);
+            while (endTime > currentTime) {
+                currentTime = Time.time;
                 alpha -= (alphaSpeed);
                 if (up)
                     scale += scaleSpeed;
@@ -650,12 +650,12 @@ public class RotateRails : MonoBehaviour {
 
             //normal
 
-            float endTime = Time.time;
-            float startTime = endTime + (lengthTime);
+            float currentTime = Time.time;
+            float endTime = currentTime + (lengthTime);
             bool up = true;
 
 
-            while (startTime > endTime) {
+            while (endTime > currentTime) {
 
                 if (up)
                     scale += scaleSpeed;
@@ -668,7 +668,7 @@ public class RotateRails : MonoBehaviour {
                     if (scale < 1.0f)
                         up = true;
                 }
-                endTime = Time.time;
+                currentTime = Time.time;
 
                 transform.parent.Find("CostImg").GetComponent<RectTransform>().localScale = new Vector3(scale, scale, scale);
 
@@ -713,10 +713,10 @@ public class RotateRails : MonoBehaviour {
                     transform.parent.Find("CostImg").GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("Rails/ic_coins_09");
                     break;
             }
-            endTime = Time.time;
-            startTime = endTime + (lengthTime);
+            currentTime = Time.time;
+            endTime = currentTime + (lengthTime);
 
-            while (startTime > endTime) {
+            while (endTime > currentTime) {
                 if (scale > 1.2f)
                     up = false;
                 if (scale < 1.0f)
@@ -728,7 +728,7 @@ public class RotateRails : MonoBehaviour {
                     scale -= scaleSpeed;
 
                 transform.parent.Find("CostImg").GetComponent<RectTransform>().localScale = new Vector3(scale, scale, scale);
-                endTime = Time.time;
+                currentTime = Time.time;
 
                 transform.parent.Find("CostImg").GetComponent<RectTransform>().localScale = new Vector3(scale, scale, scale);
 
@@ -830,16 +830,16 @@ public class RotateRails : MonoBehaviour {
                     transform.localScale = new Vector3(1, 1, 1);
                     Camera.main.GetComponent<GamePlay>().updatePlayerPosition();
 
-                    List<List<BoardFieldHex.CityColor>> ptrCs = gameState.board.goodsSupplySpaces;
+                    List<List<BoardFieldHex.CityColor>> goodsSupplySpaces = gameState.board.goodsSupplySpaces;
                     GoodsDragDetection.intX = currentG;
                     GoodsDragDetection.intY = currentT;
-                    int ptrCscount = ptrCs.Count;
+                    int goodsSupplySpacesCount = goodsSupplySpaces.Count;
                     GamePlay.onGui = false;
 
                     if (gameState.isTutorial)
                         Camera.main.GetComponent<GamePlay>().addGoodsRemind();
 
-                    if (ptrCscount == 0) {
+                    if (goodsSupplySpacesCount == 0) {
                         ErrorBuildTrack error = gameState.buildCity(gameState.currentPlayer, currentG, currentT, (BoardFieldHex.CityColor)GamePlay.cityTrackIndex, -1);
                         GameObject.Find("TracksLeftBuildTxt").GetComponent<UILabel>().text = gameState.tracksLeftToBuildForPlayer().ToString();
                         GameObject.Find("FinishTurn").GetComponent<UIButton>().isEnabled = true;
