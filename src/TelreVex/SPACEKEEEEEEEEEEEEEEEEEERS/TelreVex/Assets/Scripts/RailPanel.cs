@@ -129,7 +129,7 @@ public class RailPanel : MonoBehaviour {
         }
         if (hidden)
         {
-            float currentTime = Time.time + 0.11f;
+            float endTime = Time.time + 0.11f;
             TweenPosition.Begin(cityTracks, 0.5f, city);
             TweenPosition.Begin(railTracks, 0.5f, new Vector3(railTracks.transform.localPosition.x, rails.y, rails.z));
             TweenPosition.Begin(fliterCanvas, 0.5f, filter);
@@ -150,7 +150,7 @@ public class RailPanel : MonoBehaviour {
             TweenPosition.Begin(GameObject.Find("Cities"), 0.5f, citiesBtn);
             TweenPosition.Begin(GameObject.Find("BackgroundTracks"), 0.5f, background);
 
-            StartCoroutine(tweenDelay(currentTime));
+            StartCoroutine(tweenDelay(endTime));
             hidden = false;
         }
         else
@@ -190,12 +190,12 @@ public class RailPanel : MonoBehaviour {
     IEnumerator waitForAnimation()
     {
 
-        float endTime = Time.time;
-        float startTime = endTime + 0.5f;
+        float currentTime = Time.time;
+        float endTime = currentTime + 0.5f;
 
-        while (startTime > endTime)
+        while (endTime > currentTime)
         {
-            endTime = Time.time;
+            currentTime = Time.time;
             yield return new WaitForEndOfFrame();
         }
         gridLayout.transform.localPosition = new Vector3(bottomVector.x, gridLayout.transform.localPosition.y, gridLayout.transform.localPosition.z);
@@ -219,10 +219,10 @@ public class RailPanel : MonoBehaviour {
 
 
     //Fits all the pieces back
-    IEnumerator tweenDelay(float pastTime)
+    IEnumerator tweenDelay(float endTime)
     {
         float currentTime = Time.time;
-        while (currentTime < pastTime)
+        while (currentTime < endTime)
         {
             yield return new WaitForEndOfFrame();
             currentTime = Time.time;
