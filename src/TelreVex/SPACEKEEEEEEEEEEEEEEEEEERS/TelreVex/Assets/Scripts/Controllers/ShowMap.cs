@@ -112,29 +112,29 @@ public class ShowMap : MonoBehaviour
         showHideToggle = true;
         GameState gs = GameStateSingleton.getInstance();
         clickTime = Time.time;
-        Vector3 cityPos = GameObject.Find("Btns").transform.localPosition;
-        cityPos = cityPos + GameObject.Find("Btns/BtnCanvas").transform.localPosition;
-        cityPos = cityPos + GameObject.Find("Btns/BtnCanvas/ShowMapContainer/ShowMap").transform.localPosition;
+        Vector3 showMapBtnPos = GameObject.Find("Btns").transform.localPosition;
+        showMapBtnPos = showMapBtnPos + GameObject.Find("Btns/BtnCanvas").transform.localPosition;
+        showMapBtnPos = showMapBtnPos + GameObject.Find("Btns/BtnCanvas/ShowMapContainer/ShowMap").transform.localPosition;
         if (gs.gamePhase == GameState.GamePhase.BuyCapital && (!scoringScreen.activeInHierarchy))
         {
             GamePlay.onGui = false;
-            StartCoroutine(animate(loanCanvas, cityPos));
+            StartCoroutine(animate(loanCanvas, showMapBtnPos));
         }
         else if (gs.gamePhase == GameState.GamePhase.Bid)
         {
             GamePlay.onGui = false;
-            StartCoroutine(animate(bidCanvas, cityPos));
+            StartCoroutine(animate(bidCanvas, showMapBtnPos));
 
         }
         else if (gs.gamePhase == GameState.GamePhase.SelectActionTiles)
         {
             GamePlay.onGui = false;
-            StartCoroutine(animate(actionCardCanvas, cityPos));
+            StartCoroutine(animate(actionCardCanvas, showMapBtnPos));
         }
         else if(scoringScreen.activeInHierarchy)
         {
             GamePlay.onGui = false;
-            StartCoroutine(animate(scoringScreen, cityPos));
+            StartCoroutine(animate(scoringScreen, showMapBtnPos));
         }
         else
         {
