@@ -35,10 +35,10 @@ public class SelectActionCard : MonoBehaviour {
 				selected = 7;
 				break;
 		}
-		StartCoroutine(tempCO(temp,selected));
+		StartCoroutine(selectActionCardCoroutine(temp,selected));
 	}
 
-	IEnumerator tempCO(int selected, int temp)
+	IEnumerator selectActionCardCoroutine(int previousCard, int clickedCard)
 	{
 		float deltaTime = 0.13f+0.18f*PlayerPrefs.GetFloat("SliderValue");
 		float elapsedTime = 0.0f;
@@ -48,26 +48,26 @@ public class SelectActionCard : MonoBehaviour {
 		}
 		if(currentAnimation) yield break;
 		currentAnimation = true;		
-		GameObject.Find("ActionCard"+temp).GetComponent<UISprite>().depth = 25;
-		GameObject.Find("ActionCardDragImg"+temp).GetComponent<UISprite>().depth = 26;
-		if(selected!=0 && selected!=temp){
-			GameObject.Find("ActionCard"+selected).GetComponent<UISprite>().depth = 23;
-			GameObject.Find("ActionCardDragImg"+selected).GetComponent<UISprite>().depth = 24;
+		GameObject.Find("ActionCard"+clickedCard).GetComponent<UISprite>().depth = 25;
+		GameObject.Find("ActionCardDragImg"+clickedCard).GetComponent<UISprite>().depth = 26;
+		if(previousCard!=0 && previousCard!=clickedCard){
+			GameObject.Find("ActionCard"+previousCard).GetComponent<UISprite>().depth = 23;
+			GameObject.Find("ActionCardDragImg"+previousCard).GetComponent<UISprite>().depth = 24;
 		}
 		while (elapsedTime < deltaTime)
 		{
-			if(selected!=0 && selected!=temp)
+			if(previousCard!=0 && previousCard!=clickedCard)
 			{
-				TweenScale.Begin(GameObject.Find("ActionCard"+selected),deltaTime,new Vector3(1,1,1));
-				TweenScale.Begin(GameObject.Find("ActionCardDragImg"+selected),deltaTime,new Vector3(1,1,1));
+				TweenScale.Begin(GameObject.Find("ActionCard"+previousCard),deltaTime,new Vector3(1,1,1));
+				TweenScale.Begin(GameObject.Find("ActionCardDragImg"+previousCard),deltaTime,new Vector3(1,1,1));
 			}
-			TweenScale.Begin(GameObject.Find("ActionCard"+temp),deltaTime,new Vector3(1.4f,1.4f,1));
-			TweenScale.Begin(GameObject.Find("ActionCardDragImg"+temp),deltaTime,new Vector3(1.4f,1.4f,1));
+			TweenScale.Begin(GameObject.Find("ActionCard"+clickedCard),deltaTime,new Vector3(1.4f,1.4f,1));
+			TweenScale.Begin(GameObject.Find("ActionCardDragImg"+clickedCard),deltaTime,new Vector3(1.4f,1.4f,1));
 			elapsedTime += Time.deltaTime;
 			yield return new WaitForEndOfFrame();
 		}
 		GameObject.Find("ActionCardCanvas/TakeBtn").GetComponent<UIButton>().isEnabled = true;
 		currentAnimation = false;
-		Setloan.actionCardSelected = temp;
+		Setloan.actionCardSelected = clickedCard;
 	}
 }
