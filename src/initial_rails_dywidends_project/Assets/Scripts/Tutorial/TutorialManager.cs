@@ -110,8 +110,8 @@ public class TutorialManager
         }
         if (gameState.currentGameTurn == 1)
         {
-            bool flag = false;
-            bool flag2 = false;
+            bool connectedToTown0 = false;
+            bool connectedToTown10 = false;
             ConnectionsGraphVertex connectionsGraphVertex = gameState.aimanager.connectionsGraph.vertexes[2];
             for (int i = 0; i < 6; i++)
             {
@@ -119,15 +119,15 @@ public class TutorialManager
                 {
                     if (connectionsGraphVertex.connections[i].hex.townID == 0)
                     {
-                        flag = true;
+                        connectedToTown0 = true;
                     }
                     if (connectionsGraphVertex.connections[i].hex.townID == 10)
                     {
-                        flag2 = true;
+                        connectedToTown10 = true;
                     }
                 }
             }
-            if (flag && flag2)
+            if (connectedToTown0 && connectedToTown10)
             {
                 return errorBuildTrack;
             }
@@ -135,8 +135,8 @@ public class TutorialManager
         }
         if (gameState.currentGameTurn == 2)
         {
-            bool flag3 = false;
-            bool flag4 = false;
+            bool connectedToTown0 = false;
+            bool connectedToTown5 = false;
             ConnectionsGraphVertex connectionsGraphVertex2 = gameState.aimanager.connectionsGraph.vertexes[3];
             if (connectionsGraphVertex2.hex.cityColor != BoardFieldHex.CityColor.colorC4)
             {
@@ -148,15 +148,15 @@ public class TutorialManager
                 {
                     if (connectionsGraphVertex2.connections[j].hex.townID == 0)
                     {
-                        flag3 = true;
+                        connectedToTown0 = true;
                     }
                     if (connectionsGraphVertex2.connections[j].hex.townID == 5)
                     {
-                        flag4 = true;
+                        connectedToTown5 = true;
                     }
                 }
             }
-            if (flag3 && flag4)
+            if (connectedToTown0 && connectedToTown5)
             {
                 return errorBuildTrack;
             }
