@@ -763,7 +763,7 @@ public class Setloan : MonoBehaviour {
 
 		UIRoot mRoot = NGUITools.FindInParents<UIRoot>(gameObject);
 		float ratio = (float)(mRoot.activeHeight) / Screen.height;
-		float width = Mathf.Ceil((float)Screen.width * ratio);
+		float width = Mathf.Ceil(Screen.width * ratio);
 		float tempPause = (cardPos.x - card.transform.localPosition.x) / width;
 		pauseTime = (tempPause/ 2) + (( ( (tempPause *2)) - (tempPause/2)) * PlayerPrefs.GetFloat("SliderValue")) ;
 		float startTime = Time.time + pauseTime;

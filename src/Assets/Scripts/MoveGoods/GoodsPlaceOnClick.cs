@@ -133,7 +133,7 @@ public class GoodsPlaceOnClick : MonoBehaviour {
 		int inc = 0;
 		bool pin = true;
 		for (int i = 0; i < curGoodsState[this.hex.townID].Count; i++) {
-			if(pin && currentGood == (GameObject) curGoodsState [this.hex.townID][i].getSprite()){
+			if(pin && currentGood == curGoodsState [this.hex.townID][i].getSprite()){
 				inc = curGoodsState [this.hex.townID][i].getPosition();
 				pin = false;
 			}else{
@@ -157,7 +157,7 @@ public class GoodsPlaceOnClick : MonoBehaviour {
 		int inc = 0;
 		bool pin = true;
 		for (int i = 0; i < curGoodsState[townId].Count; i++) {
-			if(pin && currentGood == (GameObject) curGoodsState [townId][i].getSprite()){
+			if(pin && currentGood == curGoodsState [townId][i].getSprite()){
 				inc = curGoodsState [townId][i].getPosition();
 				pin = false;
 			}else{

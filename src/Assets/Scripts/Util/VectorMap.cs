@@ -213,7 +213,7 @@ public class VectorMap {
 			if ( t%2 == 1) {
 				detY = -Mathf.CeilToInt((y - startY) / yOffset/2)+1;
 			} else {
-				detY = -Mathf.CeilToInt(((y - startY) / yOffset - (float)1)/2);
+				detY = -Mathf.CeilToInt(((y - startY) / yOffset - 1)/2);
 			}
 		}
 
