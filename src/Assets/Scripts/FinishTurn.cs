@@ -143,8 +143,7 @@ public class FinishTurn : MonoBehaviour
 
             if (VectorMap.mappedGoods[hex.indX, hex.indY] != null)
             {
-                GameObject goods = VectorMap.mappedGoods[hex.indX, hex.indY];
-                Destroy(goods);
+                Destroy(VectorMap.mappedGoods[hex.indX, hex.indY]);
             }
 
             for (int i = 0; i < hex.pawnsColors.Length; i++)

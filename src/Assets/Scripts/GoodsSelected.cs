@@ -328,8 +328,7 @@ public class GoodsSelected : MonoBehaviour {
         foreach (List<RailDirectionController> rails in listRails)
         {
             listSize--;
-            List<RailDirectionController> rails2 = rails;
-            foreach (RailDirectionController rail in rails2)
+            foreach (RailDirectionController rail in rails)
             {
                 float posX = VectorMap.points[rail.posX, rail.posY, 0];
                 float posY = VectorMap.points[rail.posX, rail.posY, 1];

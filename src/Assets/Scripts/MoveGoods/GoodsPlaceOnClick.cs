@@ -196,8 +196,7 @@ public class GoodsPlaceOnClick : MonoBehaviour {
 		GameObject currentGood = GoodsController.currentGood();
 
 	
-		List<Vector3[]> tmps = temp [0];
-		Vector3[] currenetPos = tmps [0];
+		Vector3[] currenetPos = temp [0][0];
 		this.lastPos = currenetPos[0];
 
 		this.lastPos.z = -10;
