@@ -443,7 +443,7 @@ public class DisablePanelRoll : MonoBehaviour {
         }
 
 
-        for (int i = 0; i <= 5; i++)
+        for (int i = 0; i <= GoodsSelected.directionMax; i++)
         {
             GameObject.Find("TrackDirection" + i).GetComponentInParent<Canvas>().sortingOrder = -1;
             GameObject.Find("TrackDirection" + i).GetComponentInParent<Canvas>().transform.position = new Vector3(-100f, 0f, -5);

@@ -650,7 +650,7 @@ public class FinishTurn : MonoBehaviour
             GameObject.Find("UpgradeLoco").GetComponent<UIButton>().isEnabled = true;
         }
 
-        for (int i = 0; i <= 5; i++)
+        for (int i = 0; i <= GoodsSelected.directionMax; i++)
         {
             GameObject.Find("TrackDirection" + i).GetComponentInParent<Canvas>().sortingOrder = -1;
             GameObject.Find("TrackDirection" + i).GetComponentInParent<Canvas>().transform.position = new Vector3(-100, 0, -5);

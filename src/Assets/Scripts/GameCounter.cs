@@ -157,10 +157,10 @@ public class GameCounter : MonoBehaviour
 		string s = gameObject.GetComponent<UILabel>().text;
 		int i = int.Parse(s);
 		
-		if (i > 0) {
+		if (i > minLoan) {
 			i -=1;
 			
-			if(i == 0)
+			if(i == minLoan)
 			{
 				GameObject.Find("LoanCanvas/DecreaseArrow").GetComponent<UIButton>().isEnabled = false;
 			}

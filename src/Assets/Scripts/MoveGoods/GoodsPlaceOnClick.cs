@@ -296,7 +296,7 @@ public class GoodsPlaceOnClick : MonoBehaviour {
 								GameObject.Find ("Camera").GetComponent<UICamera> ().enabled = false;
 								this.currentCityActive[0] = fieldY;
 								this.currentCityActive[1] = fieldX;
-								for (int i=0; i<= 5; i++) {													
+								for (int i=0; i<= GoodsSelected.directionMax; i++) {													
 									GameObject.Find("TrackDirection"+i).GetComponentInParent<UnityEngine.UI.GraphicRaycaster>().enabled = false;											  
 									GameObject.Find("TrackDirection"+i).GetComponentInParent<CircleCollider2D>().enabled = true;									 						
 								}
@@ -342,7 +342,7 @@ public class GoodsPlaceOnClick : MonoBehaviour {
 				Camera.main.orthographicSize = Mathf.MoveTowards (Camera.main.orthographicSize, lerpZoomOut , Time.deltaTime * zoomSpeed);
 						
 				if(lerpZoomOut == Camera.main.orthographicSize) {
-					for (int i = 0; i <= 5; i++) {								
+					for (int i = 0; i <= GoodsSelected.directionMax; i++) {								
 						GameObject.Find ("TrackDirection"+i).GetComponentInParent<UnityEngine.UI.GraphicRaycaster>().enabled = true;						
 						GameObject.Find("TrackDirection"+i).GetComponentInParent<CircleCollider2D>().enabled = true;							
 					}

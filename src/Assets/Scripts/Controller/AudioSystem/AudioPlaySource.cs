@@ -23,7 +23,7 @@ public class AudioPlaySource : MonoBehaviour {
                 Camera.main.GetComponent<AudioSource>().Play();
             }
         }
-        else if (gameState.board.mapTypeID == Board.MapType.MAP_001_GERMANY || gameState.board.mapTypeID == 0)
+        else if (gameState.board.mapTypeID == Board.MapType.MAP_001_GERMANY || gameState.board.mapTypeID == Board.MapType.MAP_TUTORIAL)
         {
             Camera.main.GetComponent<AudioSource>().clip = Resources.Load("Sound/germany mix2") as AudioClip;
             if (PlayerPrefs.GetInt("OptionsMusic") == 1)
