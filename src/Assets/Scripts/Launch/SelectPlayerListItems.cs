@@ -27,9 +27,9 @@ public class SelectPlayerListItems : MonoBehaviour
 			
 			for (int i = 0; i < minPlayer; i++) {
 				tempClone = NGUITools.AddChild (GameObject.Find ("PlayerList"), playerListitem);
-				string pp = Localization.Get("PlayerName") + (i + 1); 
-				tempClone.transform.Find ("PlayerName/PlayerNameTxt").GetComponent <UILabel> ().text = pp;
-				nameP = pp;
+				string playerName = Localization.Get("PlayerName") + (i + 1); 
+				tempClone.transform.Find ("PlayerName/PlayerNameTxt").GetComponent <UILabel> ().text = playerName;
+				nameP = playerName;
 				tempClone.transform.Find ("PlayerColor").GetComponent <PlayerPawnClickedd> ().pos = i;
 				tempClone.transform.Find ("AIChar").GetComponent <OnPlayerAISelect> ().pos = i;
 				tempClone.name = "PlayerListItem" + (i + 1);
@@ -46,9 +46,9 @@ public class SelectPlayerListItems : MonoBehaviour
 				} else {
 					tempClone.transform.Find ("AIChar").GetComponent<BoxCollider>().enabled = true;
 					AI_Info aiInfo = GameStateSingleton.getAIPlayerDefault((Board.MapType)boardMap);
-					string pp1 = aiInfo.name + " " + Localization.Get(nutralNames[i]); 
-					tempClone.transform.Find ("PlayerName/PlayerNameTxt").GetComponent <UILabel> ().text = pp1;
-					nameP = pp1;
+					string botName = aiInfo.name + " " + Localization.Get(nutralNames[i]); 
+					tempClone.transform.Find ("PlayerName/PlayerNameTxt").GetComponent <UILabel> ().text = botName;
+					nameP = botName;
 					AIPlayer.AIPlayerKind kind = aiInfo.aiPlayerKind;
 					x = aiInfo.aifeatures[0].val;
 					y = aiInfo.aifeatures[1].val;
@@ -87,8 +87,8 @@ public class SelectPlayerListItems : MonoBehaviour
 			int x = 0, y = 0, z = 0;
 			string nameP = null;
 			AIPlayer.AIPlayerKind kind = AIPlayer.AIPlayerKind.Regular;;
-			string st = PlayerPrefs.GetString ("SetSwapPlayer" + boardMap, "false");
-			if (st.Equals ("True") || st.Equals ("true")) {
+			string swapSetting = PlayerPrefs.GetString ("SetSwapPlayer" + boardMap, "false");
+			if (swapSetting.Equals ("True") || swapSetting.Equals ("true")) {
 				GameObject.Find ("SwapPlayerCheck").GetComponent <UISprite> ().spriteName = "checkbox_on";
 				SaveGam.checkSwap = true;
 			} else {
@@ -100,16 +100,16 @@ public class SelectPlayerListItems : MonoBehaviour
 				x = y = z = 0;
 				if (PlayerPrefs.GetString ("Player" + (i + 1) + "Name" + boardMap) != string.Empty) {
 					tempClone = NGUITools.AddChild (GameObject.Find ("PlayerList"), playerListitem);
-					string pn = PlayerPrefs.GetString ("Player" + (i + 1) + "Name" + boardMap);
-					tempClone.transform.Find ("PlayerName/PlayerNameTxt").GetComponent <UILabel> ().text = pn;
-					nameP = pn;
+					string playerName = PlayerPrefs.GetString ("Player" + (i + 1) + "Name" + boardMap);
+					tempClone.transform.Find ("PlayerName/PlayerNameTxt").GetComponent <UILabel> ().text = playerName;
+					nameP = playerName;
 					tempClone.transform.Find ("PlayerColor").GetComponent <PlayerPawnClickedd> ().pos = i;
 					tempClone.transform.Find ("AIChar").GetComponent <OnPlayerAISelect> ().pos = i;
 					tempClone.name = "PlayerListItem" + (i + 1);
 					tempClone.transform.Find ("PlayerName/PlayerPlace").GetComponent <UILabel> ().text = (i + 1) + ".";
-					int isBot = PlayerPrefs.GetInt ("Player" + (i + 1) + "Bot" + boardMap);
+					int isHuman = PlayerPrefs.GetInt ("Player" + (i + 1) + "Bot" + boardMap);
 					bool isBotF = false;
-					if (isBot == 1) {
+					if (isHuman == 1) {
 						tempClone.transform.Find ("PlayerType/AiImg").GetComponent <UISprite> ().alpha = 0.4f;
 						tempClone.transform.Find ("PlayerType/PlayerImg/PlayerToggle").GetComponent <ChoosePlayerType> ().playerBot = false;
 						tempClone.transform.Find ("PlayerType/PlayerImg/PlayerToggle").GetComponent <ChoosePlayerType> ().pos = i;
@@ -177,9 +177,9 @@ public class SelectPlayerListItems : MonoBehaviour
 			tempClone.name = "PlayerListItem" + totalPlayers;
 			tempClone.transform.Find ("AIChar").GetComponent<BoxCollider>().enabled = true;
 			AI_Info aiInfo = GameStateSingleton.getAIPlayerDefault(GameObject.Find("BackgroundImg").GetComponent <SaveGam>().boardType);
-			string pp1 = aiInfo.name + " " + Localization.Get(nutralNames[totalPlayers - 1]); 
-			tempClone.transform.Find ("PlayerName/PlayerNameTxt").GetComponent <UILabel> ().text = pp1;
-			string nameP = pp1;
+			string botName = aiInfo.name + " " + Localization.Get(nutralNames[totalPlayers - 1]); 
+			tempClone.transform.Find ("PlayerName/PlayerNameTxt").GetComponent <UILabel> ().text = botName;
+			string nameP = botName;
 			AIPlayer.AIPlayerKind kind = aiInfo.aiPlayerKind;
 			int x = aiInfo.aifeatures[0].val;
 			int y = aiInfo.aifeatures[1].val;
@@ -246,9 +246,9 @@ public class SelectPlayerListItems : MonoBehaviour
 			}
 		}
 		
-		private int getSpriteIndex (string j)
+		private int getSpriteIndex (string colorName)
 		{
-			switch (j) {
+			switch (colorName) {
 			case "colorP1":
 				return 1;
 		

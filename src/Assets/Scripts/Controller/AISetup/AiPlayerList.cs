@@ -35,17 +35,17 @@ public class AiPlayerList : MonoBehaviour {
 			tempClone.GetComponent<AiSelected>().pos = i;
 			tempClone.transform.FindChild("PlayerNameTxt").GetComponent<UILabel>().text = playerList[i].name;
 			
-			int temp1 = playerList[i].aifeatures[0].val;
-			int temp2 = playerList[i].aifeatures[1].val;
-			int temp3 = playerList[i].aifeatures[2].val;
+			int stars0 = playerList[i].aifeatures[0].val;
+			int stars1 = playerList[i].aifeatures[1].val;
+			int stars2 = playerList[i].aifeatures[2].val;
 			
 			for(int j = 0; j < 5; j++)
 			{
-				if(j <= temp1 - 1) 
+				if(j <= stars0 - 1) 
 					NGUITools.AddChild(GameObject.Find(tempClone.name + "/StarGrid0"),bigStar);
-				if(j <= temp2 - 1) 
+				if(j <= stars1 - 1) 
 					NGUITools.AddChild(GameObject.Find(tempClone.name + "/StarGrid1"),smallStar);
-				if(j <= temp3 - 1) 
+				if(j <= stars2 - 1) 
 					NGUITools.AddChild(GameObject.Find(tempClone.name + "/StarGrid2"),smallStar);
 			}
 		}
