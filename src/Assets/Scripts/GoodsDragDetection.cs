@@ -18,7 +18,7 @@ public class GoodsDragDetection : MonoBehaviour {
 	private bool active;
 	public static Vector3 goodPlace;
 
-	static Dictionary<string, int> em;
+	static Dictionary<string, int> colorIndexBySprite;
 
 	void Start() {
 		goodsPanelVisibility = GameObject.Find ("QuickOptions").GetComponent<GoodsPanel>();
@@ -290,19 +290,19 @@ public class GoodsDragDetection : MonoBehaviour {
 			}
 			var spriteName = GameObject.Find(clone.name+"/AddGoods" + i).GetComponent<Image>().sprite.name;
 			if (spriteName != null) {
-				if (em == null) {
+				if (colorIndexBySprite == null) {
 					Dictionary<string, int> itemDictionary = new Dictionary<string, int>(5); // Capacity = 5
 					itemDictionary.Add("ic_board_goods_0", 0);
 					itemDictionary.Add("ic_board_goods_1", 1);
 					itemDictionary.Add("ic_board_goods_2", 2);
 					itemDictionary.Add("ic_board_goods_3", 3);
 					itemDictionary.Add("ic_board_goods_4", 4);
-					em = itemDictionary;
+					colorIndexBySprite = itemDictionary;
 				}
 
-				int ii;
-				if (em.TryGetValue(spriteName, out ii)) {
-					switch (ii) { 
+				int colorIndex;
+				if (colorIndexBySprite.TryGetValue(spriteName, out colorIndex)) {
+					switch (colorIndex) { 
 					case 0: color = BoardFieldHex.CityColor.colorC0; break;
 					case 1: color = BoardFieldHex.CityColor.colorC1; break;
 					case 2: color = BoardFieldHex.CityColor.colorC2; break;

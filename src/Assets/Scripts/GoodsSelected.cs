@@ -409,12 +409,12 @@ public class GoodsSelected : MonoBehaviour {
                 GameObject.Find("UI Root").GetComponent<AudioSource>().Play();
             }
 
-            float time3 = Time.time;
-            float time4 = time3 + 0.3f;
+            float currentTime = Time.time;
+            float pauseEndTime = currentTime + 0.3f;
             temp = new List<Vector3[]>();
-            while (time4 > time3)
+            while (pauseEndTime > currentTime)
             {
-                time3 = Time.time;
+                currentTime = Time.time;
                 yield return new WaitForEndOfFrame();
             }
 

@@ -66,12 +66,12 @@ public class Setloan : MonoBehaviour {
 	
 	void checkBuildCash(){
 		GameState gameState = GameStateSingleton.getInstance();
-		int buyCapital = gameState.playersOrderInfo[gameState.currentPlayer].moneyCount;
-		if (buyCapital < 5){
+		int moneyCount = gameState.playersOrderInfo[gameState.currentPlayer].moneyCount;
+		if (moneyCount < 5){
 			GameObject.Find("RailT41").GetComponent<UIButton>().isEnabled = false;
 			GameObject.Find("RailT42").GetComponent<UIButton>().isEnabled = false;
 			GameObject.Find("RailT43").GetComponent<UIButton>().isEnabled = false;
-			if(buyCapital < 4){
+			if(moneyCount < 4){
 				GameObject.Find("Rail41").GetComponent<UIButton>().isEnabled = false;
 				GameObject.Find("Rail42").GetComponent<UIButton>().isEnabled = false;
 				GameObject.Find("Rail43").GetComponent<UIButton>().isEnabled = false;
@@ -83,11 +83,11 @@ public class Setloan : MonoBehaviour {
 				GameObject.Find("RailT32").GetComponent<UIButton>().isEnabled = false;
 				GameObject.Find("RailT33").GetComponent<UIButton>().isEnabled = false;
 				GameObject.Find("RailT34").GetComponent<UIButton>().isEnabled = false;
-				if(buyCapital < 3){
+				if(moneyCount < 3){
 					GameObject.Find("RailT21").GetComponent<UIButton>().isEnabled = false;
 					GameObject.Find("RailT22").GetComponent<UIButton>().isEnabled = false;
 					GameObject.Find("RailT23").GetComponent<UIButton>().isEnabled = false;
-					if(buyCapital < 2){
+					if(moneyCount < 2){
 						GameObject.Find("RailT11").GetComponent<UIButton>().isEnabled = false;
 						GameObject.Find("Rail21").GetComponent<UIButton>().isEnabled = false;
 						GameObject.Find("Rail22").GetComponent<UIButton>().isEnabled = false;

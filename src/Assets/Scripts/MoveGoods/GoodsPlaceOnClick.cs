@@ -130,20 +130,20 @@ public class GoodsPlaceOnClick : MonoBehaviour {
 	 */
 	public void removeRef(GameObject currentGood){
 		List<List<GoodsState>> curGoodsState = InitGoods.goodsState;
-		int inc = 0;
-		bool pin = true;
+		int position = 0;
+		bool searching = true;
 		for (int i = 0; i < curGoodsState[this.hex.townID].Count; i++) {
-			if(pin && currentGood == curGoodsState [this.hex.townID][i].getSprite()){
-				inc = curGoodsState [this.hex.townID][i].getPosition();
-				pin = false;
+			if(searching && currentGood == curGoodsState [this.hex.townID][i].getSprite()){
+				position = curGoodsState [this.hex.townID][i].getPosition();
+				searching = false;
 			}else{
-				if(!pin)
+				if(!searching)
 				curGoodsState [this.hex.townID][i].setPosition(i-1);
 				
 			}
 		}
 
-		curGoodsState[this.hex.townID].RemoveAt (inc);
+		curGoodsState[this.hex.townID].RemoveAt (position);
 				
 		GoodsSelected.deactivateGoods (currentGood.transform);
 
@@ -154,19 +154,19 @@ public class GoodsPlaceOnClick : MonoBehaviour {
 	public static void removeRefAi(GameObject currentGood, int townId){
 
 		List<List<GoodsState>> curGoodsState = InitGoods.goodsState;
-		int inc = 0;
-		bool pin = true;
+		int position = 0;
+		bool searching = true;
 		for (int i = 0; i < curGoodsState[townId].Count; i++) {
-			if(pin && currentGood == curGoodsState [townId][i].getSprite()){
-				inc = curGoodsState [townId][i].getPosition();
-				pin = false;
+			if(searching && currentGood == curGoodsState [townId][i].getSprite()){
+				position = curGoodsState [townId][i].getPosition();
+				searching = false;
 			}else{
-				if(!pin)
+				if(!searching)
 					curGoodsState [townId][i].setPosition(i-1);
 			}
 		}
 		
-		curGoodsState[townId].RemoveAt (inc);
+		curGoodsState[townId].RemoveAt (position);
 		
 		GoodsSelected.deactivateGoods (currentGood.transform);
 		
