@@ -273,8 +273,8 @@ public class GamePlay : MonoBehaviour {
 
 	private IEnumerator animateLayout(){
 		waitContinue = false;
-		GameObject cancelBtn = finishedTutorialCanvas.transform.FindChild("EndCancel").gameObject;
-		cancelBtn.SetActive(false);
+		GameObject endCancelBtn = finishedTutorialCanvas.transform.FindChild("EndCancel").gameObject;
+		endCancelBtn.SetActive(false);
 		finishedTutorialCanvas.transform.FindChild("TutorialEndTitle").GetComponent<UILabel>().text = Localization.Get("StartTutorialTitle");
 		finishedTutorialCanvas.transform.FindChild("TutorialEndMessage").GetComponent<UILabel>().text = Localization.Get("StartTutorialMessage");
 		TweenAlpha.Begin(finishedTutorialCanvas, 0.4f, 1f);
@@ -338,7 +338,7 @@ public class GamePlay : MonoBehaviour {
 		}
 		TweenAlpha.Begin(GameObject.Find("TutorialPlayerInfo"), 0.6f, 0f);
 		yield return new WaitForEndOfFrame();
-		cancelBtn.SetActive(true);
+		endCancelBtn.SetActive(true);
 		checkPlayer();
 	}
 
