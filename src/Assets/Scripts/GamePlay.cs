@@ -1432,8 +1432,7 @@ public class GamePlay : MonoBehaviour {
 			playersRestart.Add(tempPlayerSetup);	
 		}
 		int tempInt = 0;
-		List<PlayerInfo> tempBank = gameState.bankruptPlayers;
-		if(tempBank.Count > 0){
+		if(gameState.bankruptPlayers.Count > 0){
 			for(int i = gameState.startNumberOfPlayers; i > gameState.numberOfPlayers; i--){
 				PlayerSetupList tempPlayerSetup = new PlayerSetupList(gameState.bankruptPlayers[tempInt].name, gameState.bankruptPlayers[tempInt].isHuman, gameState.bankruptPlayers[tempInt].playerPawnColor);
 				if(!gameState.bankruptPlayers[tempInt].isHuman){
