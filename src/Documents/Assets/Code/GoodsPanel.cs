@@ -300,10 +300,10 @@ public class GoodsPanel : MonoBehaviour {
 
 	IEnumerator hideAlpha (GameObject t) {
 
-		float time = Time.time + .2f, delay = Time.time;
+		float endTime = Time.time + .2f, currentTime = Time.time;
 
-		while (delay < time) {
-			delay = Time.time;
+		while (currentTime < endTime) {
+			currentTime = Time.time;
 			yield return new WaitForEndOfFrame();
 		}
 		t.GetComponent<UIWidget> ().alpha = 0f;
